@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SimpleJSON;
 using UnityEngine;
 
 public class AITeam : MonoBehaviour
@@ -223,7 +222,7 @@ public class AITeam : MonoBehaviour
         b.setTarget(target);
 
         Missile.GetComponent<MissileDetection>().ParentTeam = TeamManager.Teams[iTeam];
-        Missile.GetComponent<Forces>().NetworkbLeftTheNest = true;
+        Missile.GetComponent<Forces>().bLeftTheNest = true;
         Missile.GetComponentInChildren<SpriteRenderer>().material = TeamManager.Teams[iTeam].TeamMaterial;
         TeamManager.Teams[iTeam].Rockets.Add(Missile);
         switch (Rocket)

@@ -66,7 +66,7 @@ public class BaseCreator : NetworkBehaviour {
 						// TeamID indexes NetManager.connections; the bounds check stops a team
 						// without a connection from throwing.
 						if (TeamID < NetManager.connections.Count) {
-							CallTargetAddNotification (NetManager.connections [TeamID], "Base Created!");
+							TargetAddNotification (NetManager.connections [TeamID], "Base Created!");
 						}
 
 						DropCargo (surface, gLastCollisionGameObject, rot); // Drop cargo
@@ -74,15 +74,15 @@ public class BaseCreator : NetworkBehaviour {
 				}
 				else if (bRigidized) {
 					if (NetManager.connections.Count > TeamID) {
-						CallTargetAddNotification (NetManager.connections [TeamID], "Already Placed");
+						TargetAddNotification (NetManager.connections [TeamID], "Already Placed");
 					}
 				}	
 			} else {
 				// The shrink RPC sits inside the connection check, so a rocket whose team has no
 				// connection is left in place.
 				if (NetManager.connections.Count > TeamID) {
-					CallTargetAddNotification (NetManager.connections [TeamID], "Suitable Land Not Found");
-					CallRpcRocketShrink ();
+					TargetAddNotification (NetManager.connections [TeamID], "Suitable Land Not Found");
+					RpcRocketShrink ();
 				}
 			}
 		}
@@ -171,7 +171,7 @@ public class BaseCreator : NetworkBehaviour {
 
 				// Colour is sent as a Vector3 of r, g, b; alpha is not carried and becomes 1 on
 				// the client.
-				CallRpcDropCargo (tempCargo, rotation, new Vector3 (TeamManager.Teams [TeamID].TeamColor.r, TeamManager.Teams [TeamID].TeamColor.g, TeamManager.Teams [TeamID].TeamColor.b));
+				RpcDropCargo (tempCargo, rotation, new Vector3 (TeamManager.Teams [TeamID].TeamColor.r, TeamManager.Teams [TeamID].TeamColor.g, TeamManager.Teams [TeamID].TeamColor.b));
 
 				if (iChosenCargo == 0 || iChosenCargo == 3) {
 					TeamManager.Teams [TeamID].AddTurret (tempCargo, Generate.surfaceManager.surfaces [surface].rotation);
@@ -180,7 +180,7 @@ public class BaseCreator : NetworkBehaviour {
 			}
 
 		}
-		CallRpcRocketShrink ();	//shrink and destroy object
+		RpcRocketShrink ();	//shrink and destroy object
 	}
 
 	[ClientRpc]

@@ -44,7 +44,7 @@ public class BomberTrigger : NetworkBehaviour {
 			if (tempObj.GetComponent<MissileDetection> () != null) {
 				tempObj.GetComponent<MissileDetection> ().gBomberParent = gameObject;
 				tempObj.GetComponent<MissileDetection> ().ParentTeam = GetComponent<MissileDetection> ().ParentTeam;
-				tempObj.GetComponent<Forces> ().NetworkbLeftTheNest = true;
+				tempObj.GetComponent<Forces> ().bLeftTheNest = true;
 
 				// Waiting one short interval before copying velocity lets the bomb's Rigidbody
 				// start up; the bomb then inherits the rocket's motion.
@@ -85,7 +85,7 @@ public class BomberTrigger : NetworkBehaviour {
 			if (tempObj.GetComponent<MissileDetection> () != null) {
 				tempObj.GetComponent<MissileDetection> ().gBomberParent = gameObject;
 				tempObj.GetComponent<MissileDetection> ().ParentTeam = GetComponent<MissileDetection> ().ParentTeam;
-				tempObj.GetComponent<Forces> ().NetworkbLeftTheNest = true;
+				tempObj.GetComponent<Forces> ().bLeftTheNest = true;
 			}
 
 			gBomb = tempObj;

@@ -328,7 +328,7 @@ public class CameraManager : MonoBehaviour {
 		}
 		
 		gHit.GetComponent<ForceController>().CollisionToggle(true, false);
-		gHit.GetComponent<Forces>().NetworkbLeftTheNest = true;
+		gHit.GetComponent<Forces>().bLeftTheNest = true;
 		gHit.GetComponent<Rigidbody>().drag = dragtemp;
 		gHit.GetComponent<ForceController>().TakeOff (LaunchForce * (Force/BackwardMultiple));
 		FocusPullBack(false);
@@ -383,7 +383,7 @@ public class CameraManager : MonoBehaviour {
 					temppos = RandomOutsidePos ();
 					meteor = Instantiate (gMeteor, temppos, Quaternion.identity) as GameObject;
 					meteor.GetComponent<MissileDetection> ().bNoTeam = true;
-					meteor.GetComponent<Forces> ().NetworkbLeftTheNest = true;
+					meteor.GetComponent<Forces> ().bLeftTheNest = true;
 					temppos = temppos.normalized * -100;
 					meteor.GetComponent<Rigidbody>().velocity = new Vector3(temppos.x, temppos.y, 0);
 				}

@@ -342,7 +342,7 @@ public class GA {
 
     public void deactivateBias() {
         for(int i = 0; i < pool.Count; i++) {
-            pool[i].Net.activateBias();
+            pool[i].Net.deactivateBias();
         }
     }
 

@@ -1386,7 +1386,7 @@ public class SideMenuManager : NetworkBehaviour
     [ClientRpc]
     public void RpcLeaveTheNest(GameObject obj)
     {
-        obj.GetComponent<Forces>().NetworkbLeftTheNest = true;
+        obj.GetComponent<Forces>().bLeftTheNest = true;
     }
 
     //create a fuel bar

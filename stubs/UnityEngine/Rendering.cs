@@ -1,0 +1,141 @@
+// Plain stand-in of the Unity engine: rendering, lights, particles, animation and video hold state only.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
+        public static Shader Find(string name) { return new Shader { name = name }; }
+        public static int PropertyToID(string name)
+        {
+            int id;
+            if (!ids.TryGetValue(name, out id)) ids[name] = id = ids.Count + 1;
+            return id;
+        }
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        public Shader shader;
+        public Color color = Color.white;
+        internal Renderer owner;
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
+        public void SetFloat(int id, float value) { floats[id] = value; }
+    }
+
+    public class Sprite : Object { }
+    public class Texture : Object { }
+
+    /// <summary>Holds its material; reading material gives this renderer its own copy first, as Unity does.</summary>
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial;
+        public Material material
+        {
+            get
+            {
+                if (sharedMaterial == null || sharedMaterial.owner != this)
+                {
+                    sharedMaterial = sharedMaterial == null ? new Material((Shader)null) : new Material(sharedMaterial);
+                    sharedMaterial.owner = this;
+                }
+                return sharedMaterial;
+            }
+            set { sharedMaterial = value; }
+        }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public enum LightType { Directional, Point, Spot }
+    public class Light : Behaviour
+    {
+        public float intensity = 1f;
+    }
+
+    public class ParticleSystem : Component
+    {
+        bool playing;
+        public bool isPlaying { get { return playing; } }
+        public void Play() { playing = true; }
+        public void Stop() { playing = false; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string name;
+        public bool IsName(string n) { return name == n; }
+    }
+
+    public class StateMachineBehaviour : Object
+    {
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    /// <summary>
+    /// Stores its parameters. The scene gives it the few states the code asks for: each entered while its
+    /// parameter holds its value; leaving a state calls OnStateExit of that state's behaviours.
+    /// </summary>
+    public class Animator : Behaviour
+    {
+        public class State
+        {
+            public string name, parameter;
+            public object value;
+            public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        }
+        public List<State> states = new List<State>();
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        string current = "";
+
+        public void AddState(string name, string parameter, object value, params StateMachineBehaviour[] behaviours)
+        {
+            states.Add(new State { name = name, parameter = parameter, value = value, behaviours = new List<StateMachineBehaviour>(behaviours) });
+        }
+
+        public void SetBool(string n, bool v) { Set(n, v); }
+        public void SetInteger(string n, int v) { Set(n, v); }
+        public void SetFloat(string n, float v) { Set(n, v); }
+        public bool GetBool(string n) { object v; return parameters.TryGetValue(n, out v) && (bool)v; }
+        public int GetInteger(string n) { object v; return parameters.TryGetValue(n, out v) ? (int)v : 0; }
+        public IEnumerable<KeyValuePair<string, object>> Parameters { get { return parameters; } }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { name = current }; }
+
+        void Set(string n, object v)
+        {
+            parameters[n] = v;
+            string next = "";
+            foreach (State s in states)
+            {
+                object p;
+                if (parameters.TryGetValue(s.parameter, out p) && p.Equals(s.value)) { next = s.name; break; }
+            }
+            if (next == current) return;
+            State left = states.Find(s => s.name == current);
+            current = next;
+            if (left != null)
+                foreach (StateMachineBehaviour b in left.behaviours) b.OnStateExit(this, new AnimatorStateInfo { name = left.name }, 0);
+        }
+    }
+}
+
+namespace UnityEngine.Video
+{
+    public class VideoClip : Object { }
+    public class VideoPlayer : Behaviour
+    {
+        public VideoClip clip;
+        public bool isPlaying;
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+}

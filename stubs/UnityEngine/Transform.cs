@@ -1,0 +1,101 @@
+// Plain stand-in of the Unity engine: Transform with Unity's conventions (local TRS, Translate and Rotate in local space).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World, Self }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform parent_;
+        internal readonly List<Transform> children = new List<Transform>();
+        public Vector3 localPosition;
+        public Quaternion localRotation = Quaternion.identity;
+        public Vector3 localScale = Vector3.one;
+
+        public Transform parent
+        {
+            get { return parent_; }
+            set { SetParent(value, true); }
+        }
+        public void SetParent(Transform p, bool worldPositionStays = true)
+        {
+            Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
+            if (parent_ != null) parent_.children.Remove(this);
+            parent_ = p;
+            if (p != null) p.children.Add(this);
+            if (worldPositionStays)
+            {
+                position = pos; rotation = rot;
+                Vector3 ps = p != null ? p.lossyScale : Vector3.one;
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+        }
+        static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+
+        public Transform root { get { return parent_ == null ? this : parent_.root; } }
+        public int childCount { get { return children.Count; } }
+        public Transform GetChild(int i) { return children[i]; }
+        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
+
+        public Vector3 position
+        {
+            get { return parent_ == null ? localPosition : parent_.TransformPoint(localPosition); }
+            set { localPosition = parent_ == null ? value : parent_.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return parent_ == null ? localRotation : parent_.rotation * localRotation; }
+            set { localRotation = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
+        }
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+        public Vector3 localEulerAngles
+        {
+            get { return localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+        public Vector3 lossyScale
+        {
+            get { return parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale); }
+        }
+        public Vector3 up { get { return rotation * Vector3.up; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } }
+        public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
+
+        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
+            return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
+        }
+        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+        public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
+        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+
+        public void Translate(float x, float y, float z, Space space = Space.Self) { Translate(new Vector3(x, y, z), space); }
+        public void Translate(Vector3 v, Space space = Space.Self)
+        {
+            position += space == Space.Self ? rotation * v : v;
+        }
+        public void Rotate(float x, float y, float z, Space space = Space.Self) { Rotate(new Vector3(x, y, z), space); }
+        public void Rotate(Vector3 euler, Space space = Space.Self)
+        {
+            Quaternion q = Quaternion.Euler(euler);
+            if (space == Space.Self) localRotation = localRotation * q;
+            else rotation = q * rotation;
+        }
+        public void LookAt(Vector3 target)
+        {
+            Vector3 f = (target - position).normalized;
+            if (f.sqrMagnitude == 0) return;
+            Vector3 axis = Vector3.Cross(Vector3.forward, f);
+            float angle = Mathf.Atan2(axis.magnitude, Vector3.Dot(Vector3.forward, f)) * Mathf.Rad2Deg;
+            rotation = axis.sqrMagnitude < 1e-10f ? (angle > 90 ? Quaternion.Euler(0, 180, 0) : Quaternion.identity) : Quaternion.AngleAxis(angle, axis);
+        }
+    }
+}
