@@ -10,23 +10,57 @@ namespace UnityEngine
     public static class Engine
     {
         public const float FixedStep = 0.02f;
-        static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<KeyValuePair<float, Object>> timedDestroys = new List<KeyValuePair<float, Object>>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static bool loading;
         internal static int frame, fixedSteps;
         /// <summary>Exceptions the game's code threw in a message or coroutine, as Unity logs them and goes on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
+        // Live components the frame loop and the physics visit, kept as they are made instead of found each frame.
+        internal static readonly List<MonoBehaviour> updating = new List<MonoBehaviour>();
+        internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+        internal static readonly List<Collider> colliders = new List<Collider>();
+        static readonly string[] frameMessages = { "FixedUpdate", "Update", "LateUpdate" };
+        static readonly Dictionary<Type, MethodInfo[]> frameMethods = new Dictionary<Type, MethodInfo[]>();
+
+        static MethodInfo[] FrameMethods(Type t)
+        {
+            MethodInfo[] m;
+            if (!frameMethods.TryGetValue(t, out m))
+            {
+                m = Array.ConvertAll(frameMessages, n => Find(t, n));
+                frameMethods[t] = m;
+            }
+            return m;
+        }
+
+        internal static void Track(Component c)
+        {
+            if (c is Rigidbody) bodies.Add((Rigidbody)c);
+            else if (c is Collider) colliders.Add((Collider)c);
+        }
+
+        /// <summary>Components of the scene's active objects, from a registry, dropping the destroyed.</summary>
+        internal static List<T> Live<T>(List<T> registry) where T : Component
+        {
+            registry.RemoveAll(c => c.destroyed);
+            List<T> r = new List<T>(registry.Count);
+            foreach (T c in registry) if (!c.gameObject.isPrefab && c.gameObject.activeInHierarchy) r.Add(c);
+            return r;
+        }
+
         internal static void Register(GameObject go)
         {
             objects.Add(go);
-            if (loading) go.awoken = false;
+            go.awoken = !loading;
         }
-        internal static List<GameObject> Objects()
+        /// <summary>The scene's objects, in the order they were made.</summary>
+        public static List<GameObject> Objects()
         {
             List<GameObject> r = new List<GameObject>(objects.Count);
             foreach (GameObject go in objects) if (!go.destroyed) r.Add(go);
@@ -50,13 +84,14 @@ namespace UnityEngine
         {
             objects.Remove(go);
             go.awoken = false;
+            go.isPrefab = true;
             foreach (Transform child in go.transform.children) Prefab(child.gameObject);
             return go;
         }
 
         internal static MethodInfo Find(Type t, string name)
         {
-            string key = t.FullName + "." + name;
+            var key = (t, name);
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
             for (Type s = t; s != null && m == null; s = s.BaseType)
@@ -83,6 +118,8 @@ namespace UnityEngine
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || mb.started || toStart.Contains(mb)) return;
             if (mb is Networking.NetworkBehaviour) ((Networking.NetworkBehaviour)mb).SnapshotSyncVars();
+            MethodInfo[] fm = FrameMethods(mb.GetType());
+            if (fm[0] != null || fm[1] != null || fm[2] != null) updating.Add(mb);
             Call(mb, "Awake");
             if (mb.destroyed) return;
             if (mb.enabled) Call(mb, "OnEnable");
@@ -149,6 +186,7 @@ namespace UnityEngine
                 Component n = (Component)Activator.CreateInstance(c.GetType(), true);
                 n.gameObject_ = go;
                 go.components.Add(n);
+                Track(n);
                 map[c] = n;
             }
             foreach (Transform child in source.transform.children)
@@ -235,6 +273,18 @@ namespace UnityEngine
         public static int LoadedScene { get; private set; }
         public static void RegisterScene(int index, Action build) { sceneBuilders[index] = build; }
         internal static void RequestScene(int index) { sceneToLoad = index; }
+        /// <summary>A fresh start of the player: no objects, time at zero and running, the engine's settings as new.</summary>
+        public static void Restart()
+        {
+            foreach (GameObject go in Objects()) if (go.transform.parent_ == null) DestroyNow(go);
+            destroyQueue.Clear(); timedDestroys.Clear(); Errors.Clear();
+            sceneToLoad = null;
+            Time.time = Time.unscaledTime = 0; Time.timeScale = 1;
+            Input.mouseButton0 = false; Input.keysHeld.Clear();
+            Physics.Reset();
+            Networking.NetworkServer.Reset();
+        }
+
         public static void LoadSceneNow(int index)
         {
             foreach (GameObject go in Objects()) if (go.transform.parent_ == null) DestroyNow(go);
@@ -259,20 +309,21 @@ namespace UnityEngine
                 mb.started = true;
                 Call(mb, "Start");
             }
-            List<MonoBehaviour> live = Behaviours();
+            updating.RemoveAll(mb => mb.destroyed);
+            List<MonoBehaviour> live = new List<MonoBehaviour>(updating);
             if (dt > 0)
             {
                 Time.fixedDeltaTime = dt;
-                foreach (MonoBehaviour mb in live) if (Alive(mb)) Call(mb, "FixedUpdate");
+                foreach (MonoBehaviour mb in live) if (Alive(mb)) Invoke(mb, FrameMethods(mb.GetType())[0]);
                 Physics.Step(dt);
                 fixedSteps++;
             }
             Time.time += dt;
-            foreach (MonoBehaviour mb in live) if (Alive(mb)) Call(mb, "Update");
+            foreach (MonoBehaviour mb in live) if (Alive(mb)) Invoke(mb, FrameMethods(mb.GetType())[1]);
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && c.lastFrame < frame && c.Ready()) c.Step();
             coroutines.RemoveAll(c => c.done || (c.owner.gameObject != null && c.owner.destroyed));
-            foreach (MonoBehaviour mb in live) if (Alive(mb)) Call(mb, "LateUpdate");
+            foreach (MonoBehaviour mb in live) if (Alive(mb)) Invoke(mb, FrameMethods(mb.GetType())[2]);
             Networking.NetworkBehaviour.DeliverSyncVars();
             for (int i = timedDestroys.Count - 1; i >= 0; i--)
                 if (timedDestroys[i].Key <= Time.time) { destroyQueue.Add(timedDestroys[i].Value); timedDestroys.RemoveAt(i); }
@@ -292,12 +343,11 @@ namespace UnityEngine
 
         static bool Alive(MonoBehaviour mb) { return !mb.destroyed && mb.started && mb.enabled && mb.gameObject.activeInHierarchy; }
 
-        static List<MonoBehaviour> Behaviours()
+        static void Invoke(MonoBehaviour mb, MethodInfo m)
         {
-            List<MonoBehaviour> r = new List<MonoBehaviour>();
-            foreach (GameObject go in objects)
-                if (go.activeInHierarchy) foreach (Component c in go.components) if (c is MonoBehaviour) r.Add((MonoBehaviour)c);
-            return r;
+            if (m == null) return;
+            try { m.Invoke(mb, null); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
         /// <summary>Runs frames until that much game time has passed (frames still run while time is stopped).</summary>

@@ -116,6 +116,15 @@ namespace UnityEngine.Networking
         internal static readonly List<NetworkConnection> connectionList = new List<NetworkConnection>();
         public static List<NetworkConnection> connections { get { return connectionList; } }
 
+        internal static void Reset()
+        {
+            active = false;
+            NetworkManager.clientActive = false;
+            spawned.Clear();
+            connectionList.Clear();
+            Match.NetworkMatch.matches.Clear();
+        }
+
         /// <summary>Calls OnStartServer and OnStartClient of the object's NetworkBehaviours, as the host does.</summary>
         public static void Spawn(GameObject obj)
         {

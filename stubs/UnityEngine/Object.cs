@@ -67,7 +67,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelf_ = true;
-        internal bool awoken;
+        internal bool awoken, isPrefab;
         public string tag = "Untagged";
         public int layer;
         public bool isStatic;
@@ -79,7 +79,6 @@ namespace UnityEngine
             components.Add(new Transform());
             components[0].gameObject_ = this;
             Engine.Register(this);
-            awoken = true;
             foreach (Type t in types) AddComponent(t);
         }
 
@@ -122,6 +121,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(t, true);
             c.gameObject_ = this;
             components.Add(c);
+            Engine.Track(c);
             if (awoken && activeInHierarchy) Engine.Awaken(c);
             return c;
         }
@@ -175,13 +175,13 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in Engine.Objects()) if (go.tag == tag && go.activeInHierarchy) return go;
+            foreach (GameObject go in Engine.objects) if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> r = new List<GameObject>();
-            foreach (GameObject go in Engine.Objects()) if (go.tag == tag && go.activeInHierarchy) r.Add(go);
+            foreach (GameObject go in Engine.objects) if (go.tag == tag && go.activeInHierarchy) r.Add(go);
             return r.ToArray();
         }
         public static GameObject Find(string name)

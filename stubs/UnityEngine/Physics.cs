@@ -102,6 +102,14 @@ namespace UnityEngine
         public bool isTrigger;
         public Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
         internal Vector3 min, max;
+        long boundsVersion = -1;
+        internal void Refresh()
+        {
+            long v = transform.ChainVersion;
+            if (v == boundsVersion) return;
+            boundsVersion = v;
+            UpdateBounds();
+        }
         internal virtual void UpdateBounds() { }
         internal virtual float SqrDistance(Vector3 p)
         {
@@ -216,21 +224,16 @@ namespace UnityEngine
         static readonly HashSet<long> contacts = new HashSet<long>();
         static readonly Dictionary<long, KeyValuePair<Collider, Collider>> contactPairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
+        internal static void Reset() { Array.Clear(ignored, 0, ignored.Length); contacts.Clear(); contactPairs.Clear(); }
+
         public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { ignored[a, b] = ignore; ignored[b, a] = ignore; }
         public static bool GetIgnoreLayerCollision(int a, int b) { return ignored[a, b]; }
 
         static List<Collider> Colliders()
         {
-            List<Collider> r = new List<Collider>();
-            foreach (GameObject go in Engine.Objects())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                {
-                    Collider col = c as Collider;
-                    if (col != null && col.enabled && !col.destroyed) { col.UpdateBounds(); r.Add(col); }
-                }
-            }
+            List<Collider> r = Engine.Live(Engine.colliders);
+            r.RemoveAll(c => !c.enabled);
+            foreach (Collider c in r) c.Refresh();
             return r;
         }
 
@@ -278,9 +281,7 @@ namespace UnityEngine
         /// <summary>One fixed step: integrate, hold joints, then find the contacts that began or ended.</summary>
         internal static void Step(float dt)
         {
-            List<Rigidbody> bodies = new List<Rigidbody>();
-            foreach (GameObject go in Engine.Objects())
-                if (go.activeInHierarchy) foreach (Component c in go.components) if (c is Rigidbody && !c.destroyed) bodies.Add((Rigidbody)c);
+            List<Rigidbody> bodies = Engine.Live(Engine.bodies);
             Dictionary<Rigidbody, Vector3> before = new Dictionary<Rigidbody, Vector3>();
             foreach (Rigidbody rb in bodies)
             {
@@ -288,24 +289,27 @@ namespace UnityEngine
                 before[rb] = rb.transform.position;
                 rb.Integrate(dt);
             }
-            foreach (Rigidbody rb in bodies) HoldJoints(rb);
+            foreach (Rigidbody rb in bodies) if (rb.gameObject.components.Exists(c => c is FixedJoint)) HoldJoints(rb);
             foreach (Rigidbody rb in bodies) rb.lastForce = Vector3.zero;
 
             List<Collider> all = Colliders();
             Dictionary<Collider, Rigidbody> owner = new Dictionary<Collider, Rigidbody>();
-            foreach (Collider c in all) owner[c] = c.attachedRigidbody;
+            Func<Collider, Rigidbody> ownerOf = c => { Rigidbody r; if (!owner.TryGetValue(c, out r)) owner[c] = r = c.attachedRigidbody; return r; };
+            List<Collider> moving = new List<Collider>();
+            foreach (Rigidbody rb in before.Keys)
+                foreach (Collider c in rb.GetComponentsInChildren<Collider>())
+                    if (c.enabled && ownerOf(c) == rb) moving.Add(c);
             HashSet<long> now = new HashSet<long>();
             List<KeyValuePair<Collider, Collider>> began = new List<KeyValuePair<Collider, Collider>>();
-            foreach (Collider a in all)
+            foreach (Collider a in moving)
             {
-                Rigidbody ra = owner[a];
-                if (ra == null || !before.ContainsKey(ra)) continue;
+                Rigidbody ra = ownerOf(a);
                 foreach (Collider b in all)
                 {
-                    Rigidbody rbb = owner[b];
-                    if (a == b || ra == rbb || ignored[a.gameObject.layer, b.gameObject.layer]) continue;
+                    if (a == b || ignored[a.gameObject.layer, b.gameObject.layer] || !Touching(a, b)) continue;
+                    Rigidbody rbb = ownerOf(b);
+                    if (ra == rbb) continue;
                     if (rbb != null && before.ContainsKey(rbb) && b.GetInstanceID() < a.GetInstanceID()) continue;
-                    if (!Touching(a, b)) continue;
                     long k = Key(a, b);
                     now.Add(k);
                     if (!contacts.Contains(k)) began.Add(new KeyValuePair<Collider, Collider>(a, b));
@@ -336,7 +340,7 @@ namespace UnityEngine
                     Send(b, "OnTriggerEnter", a);
                     continue;
                 }
-                Rigidbody ra = owner[a], rbb = owner[b];
+                Rigidbody ra = ownerOf(a), rbb = ownerOf(b);
                 Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rbb != null ? rbb.velocity : Vector3.zero);
                 // A moving body that hits something solid stops where it was.
                 foreach (Rigidbody rb in new[] { ra, rbb })

@@ -82,24 +82,25 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Stores its parameters. The scene gives it the few states the code asks for: each entered while its
-    /// parameter holds its value; leaving a state calls OnStateExit of that state's behaviours.
+    /// Stores its parameters. The scene gives it the few states the code asks for: a state is entered when its
+    /// parameter takes its value and left when its leaving parameter takes its; leaving calls OnStateExit of
+    /// that state's behaviours.
     /// </summary>
     public class Animator : Behaviour
     {
-        public class State
+        class State
         {
-            public string name, parameter;
-            public object value;
-            public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+            public string name, enter, leave;
+            public object enterValue, leaveValue;
+            public StateMachineBehaviour[] behaviours;
         }
-        public List<State> states = new List<State>();
+        readonly List<State> states = new List<State>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        string current = "";
+        State current;
 
-        public void AddState(string name, string parameter, object value, params StateMachineBehaviour[] behaviours)
+        public void AddState(string name, string enter, object enterValue, string leave = null, object leaveValue = null, params StateMachineBehaviour[] behaviours)
         {
-            states.Add(new State { name = name, parameter = parameter, value = value, behaviours = new List<StateMachineBehaviour>(behaviours) });
+            states.Add(new State { name = name, enter = enter, enterValue = enterValue, leave = leave, leaveValue = leaveValue, behaviours = behaviours });
         }
 
         public void SetBool(string n, bool v) { Set(n, v); }
@@ -108,22 +109,21 @@ namespace UnityEngine
         public bool GetBool(string n) { object v; return parameters.TryGetValue(n, out v) && (bool)v; }
         public int GetInteger(string n) { object v; return parameters.TryGetValue(n, out v) ? (int)v : 0; }
         public IEnumerable<KeyValuePair<string, object>> Parameters { get { return parameters; } }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { name = current }; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { name = current == null ? "" : current.name }; }
+
+        bool Holds(string p, object value) { object v; return p != null && parameters.TryGetValue(p, out v) && v.Equals(value); }
 
         void Set(string n, object v)
         {
             parameters[n] = v;
-            string next = "";
-            foreach (State s in states)
+            if (current != null && Holds(current.leave, current.leaveValue))
             {
-                object p;
-                if (parameters.TryGetValue(s.parameter, out p) && p.Equals(s.value)) { next = s.name; break; }
-            }
-            if (next == current) return;
-            State left = states.Find(s => s.name == current);
-            current = next;
-            if (left != null)
+                State left = current;
+                current = null;
                 foreach (StateMachineBehaviour b in left.behaviours) b.OnStateExit(this, new AnimatorStateInfo { name = left.name }, 0);
+            }
+            if (current == null)
+                current = states.Find(s => Holds(s.enter, s.enterValue) && !Holds(s.leave, s.leaveValue));
         }
     }
 }

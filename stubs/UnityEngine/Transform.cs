@@ -10,9 +10,15 @@ namespace UnityEngine
     {
         internal Transform parent_;
         internal readonly List<Transform> children = new List<Transform>();
-        public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
+        Vector3 localPosition_;
+        Quaternion localRotation_ = Quaternion.identity;
+        Vector3 localScale_ = Vector3.one;
+        int version;
+        public Vector3 localPosition { get { return localPosition_; } set { localPosition_ = value; version++; } }
+        public Quaternion localRotation { get { return localRotation_; } set { localRotation_ = value; version++; } }
+        public Vector3 localScale { get { return localScale_; } set { localScale_ = value; version++; } }
+        // Changes whenever this transform or one above it moves, so world-space caches know when to refresh.
+        internal long ChainVersion { get { long v = 0; for (Transform t = this; t != null; t = t.parent_) v += t.version + 1; return v; } }
 
         public Transform parent
         {
@@ -24,6 +30,7 @@ namespace UnityEngine
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             if (parent_ != null) parent_.children.Remove(this);
             parent_ = p;
+            version++;
             if (p != null) p.children.Add(this);
             if (worldPositionStays)
             {
