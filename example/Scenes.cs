@@ -76,6 +76,38 @@ public static class Scenes
         return Prefab(block);
     }
 
+    // A rocket: a body pulled toward the planet, a sprite in its team's colour, a fuel gauge, particles and, for
+    // the AI's, two sensors either side. kind 0 Missile, 1 Bomber, 2 Lander.
+    static GameObject Rocket(string name, int kind, bool ai, GameObject explosion, GameObject[] cargo)
+    {
+        GameObject r = Make(name, tag: "Missile", layer: RocketLayer);
+        Make("Sprite", r).With<SpriteRenderer>();
+        Make("Fuel", r, "Fuel").With<SpriteRenderer>();
+        ParticleSystem thrust = Make("Thrust", r).With<ParticleSystem>().Get<ParticleSystem>();
+        ParticleSystem exhaust = Make("Exhaust", r).With<ParticleSystem>().Get<ParticleSystem>();
+        r.With<Rigidbody>(b => { b.mass = 10; b.drag = 0.1f; b.angularDrag = 2; b.constraints = RigidbodyConstraints.FreezePositionZ; })
+            .With<BoxCollider>(c => c.size = kind == 2 ? new Vector3(2, 2, 3) : new Vector3(1, 1, 3));
+        if (kind == 2) r.With<BaseCreator>(c => { c.fShrinkSpeed = 2; c.iChosenCargo = 1; c.gCargo = cargo; });
+        r.With<MissileDetection>(m =>
+        {
+            m.gExplosion = explosion; m.fExplosionRadius = kind == 0 ? 6 : 4; m.fExplosionForce = 500;
+            m.fDamage = kind == 0 ? 60 : 20; m.fHealth = 50; m.fMinExplosionVelocity = kind == 2 ? 40 : 10;
+        })
+            .With<ForceController>(f => { f.fThrust = 20000; f.fTorque = 200; f.ThrustParticles = thrust; f.Exaust = exhaust; })
+            .With<Forces>()
+            .With<NetworkIdentity>();
+        if (kind == 1) r.With<BomberTrigger>();
+        if (kind == 2) r.With<Stabilizer>().With<CollisionDetectLander>();
+        if (kind == 0) Make("Nose", r, position: new Vector3(0, 0, 2)).With<BoxCollider>(c => c.size = new Vector3(0.5f, 0.5f, 0.5f)).With<RocketChildCollider>();
+        if (ai)
+        {
+            r.With<RControl>(c => { c.fThrust = 20000; c.fTorque = 1000; c.ThrustParticles = thrust; });
+            Make("LeftSensor", r, position: new Vector3(-2, 0, 3)).With<SphereCollider>(c => { c.radius = 1.5f; c.isTrigger = true; }).With<Trigger>(t => t.ID = 0);
+            Make("RightSensor", r, position: new Vector3(2, 0, 3)).With<SphereCollider>(c => { c.radius = 1.5f; c.isTrigger = true; }).With<Trigger>(t => t.ID = 1);
+        }
+        return Prefab(r);
+    }
+
     static void BuildGame()
     {
         // ---- prefabs ----
@@ -84,6 +116,10 @@ public static class Scenes
 
         GameObject player = Prefab(Make("Player", tag: "Player").With<NetworkIdentity>().With<Player>());
 
+        GameObject explosion = Prefab(Make("Explosion").With<ParticleSystem>().With<TimeToDie>(t => { t.fCountDown = 1; t.fShrinkSpeed = 5; }).With<NetworkIdentity>());
+        GameObject[] cargo = new GameObject[5];
+        GameObject[] rockets = new GameObject[6];
+        for (int i = 0; i < 6; i++) rockets[i] = Rocket(new[] { "Missile", "Bomber", "Lander" }[i % 3] + (i < 3 ? "" : "AI"), i % 3, i >= 3, explosion, cargo);
         GameObject sparks = Prefab(Make("ReadySparks").With<ParticleSystem>().With<TimeToDie>(t => { t.fCountDown = 1; t.fShrinkSpeed = 5; }));
 
         GameObject baseObj = Make("Base").With<BaseSync>().With<NetworkIdentity>();
@@ -158,7 +194,7 @@ public static class Scenes
         Make("NetManager", tag: "NetManager").With<NetManager>(n => n.playerPrefab = player);
         Make("World").With<NetworkIdentity>().With<Generate>(g =>
         {
-            g.iLayerSize = 6; g.ExtrusionFactor = 0; g.Block = block; g.rigidLayer = 1; g.circularRigidLayer = 1;
+            g.iLayerSize = 5; g.ExtrusionFactor = 0; g.Block = block; g.rigidLayer = 1; g.circularRigidLayer = 1;
             g.PrefabWater = water; g.gSurfaceA = surfaces[0]; g.gSurfaceB = surfaces[1]; g.gSurfaceC = surfaces[2]; g.gSurfaceD = surfaces[3];
             g.gMoon = moon; g.gWorldInfo = worldInfo; g.PrefabTeamMananger = teamManager; g.mDarkCenter = Mat(0.2f, 0.2f, 0.2f);
         });
@@ -220,6 +256,8 @@ public static class Scenes
             i.aUpgradeNotif = upgradeNotif.Get<Animator>(); i.gUpgradeNotif = upgradeNotif;
             i.gRocketItem = rocketItem; i.gCustomItem = customItem; i.gCustomContentScroll = customContent;
             i.gCustomButton = customButton; i.gLaunchButton = launchButton; i.MoneyNotifPanel = moneyNotif;
+            i.ContactRocket = rockets[0]; i.CarrierRocket = rockets[1]; i.LanderRocket = rockets[2];
+            i.AIContactRocket = rockets[3]; i.AICarrierRocket = rockets[4]; i.AILanderRocket = rockets[5];
             i.CarrierLoad = new List<GameObject>();
             i.sprites = new Sprite[3]; i.carrierAttachmentSprites = new Sprite[5]; i.landerAttachmentSprites = new Sprite[5];
             i.gNotificationTemplate = notification; i.FuelIndicator = fuel; i.PullAssist = pullAssist;

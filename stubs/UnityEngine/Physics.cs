@@ -132,7 +132,8 @@ namespace UnityEngine
                 if (tmin > tmax) return false;
             }
             distance = tmin;
-            return true;
+            // A ray that starts inside a collider does not hit it, as in Unity.
+            return tmin > 0;
         }
     }
 
@@ -179,7 +180,7 @@ namespace UnityEngine
             float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - worldRadius * worldRadius;
             float disc = b * b - c;
             distance = 0;
-            if (disc < 0) return false;
+            if (disc < 0 || c < 0) return false;
             float t = -b - Mathf.Sqrt(disc);
             if (t < 0) t = -b + Mathf.Sqrt(disc);
             if (t < 0) return false;
@@ -331,6 +332,7 @@ namespace UnityEngine
             foreach (KeyValuePair<Collider, Collider> p in began) contactPairs[Key(p.Key, p.Value)] = p;
             foreach (KeyValuePair<Collider, Collider> p in ended) contactPairs.Remove(Key(p.Key, p.Value));
 
+            HashSet<Rigidbody> stopped = new HashSet<Rigidbody>();
             foreach (KeyValuePair<Collider, Collider> p in began)
             {
                 Collider a = p.Key, b = p.Value;
@@ -342,16 +344,17 @@ namespace UnityEngine
                 }
                 Rigidbody ra = ownerOf(a), rbb = ownerOf(b);
                 Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rbb != null ? rbb.velocity : Vector3.zero);
-                // A moving body that hits something solid stops where it was.
-                foreach (Rigidbody rb in new[] { ra, rbb })
-                    if (rb != null && before.ContainsKey(rb))
-                    {
-                        rb.transform.position = before[rb];
-                        rb.velocity = Vector3.zero;
-                        rb.angularVelocity = Vector3.zero;
-                    }
                 Send(a, "OnCollisionEnter", new Collision { collider = b, rigidbody = rbb, relativeVelocity = rel });
                 Send(b, "OnCollisionEnter", new Collision { collider = a, rigidbody = ra, relativeVelocity = -rel });
+                if (ra != null && before.ContainsKey(ra)) stopped.Add(ra);
+                if (rbb != null && before.ContainsKey(rbb)) stopped.Add(rbb);
+            }
+            // A moving body that hits something solid stops where it was.
+            foreach (Rigidbody rb in stopped)
+            {
+                rb.transform.position = before[rb];
+                rb.velocity = Vector3.zero;
+                rb.angularVelocity = Vector3.zero;
             }
             foreach (KeyValuePair<Collider, Collider> p in ended)
             {

@@ -12,14 +12,29 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction a) { listeners.Add(a); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+        // A listener that throws is logged and the others still run, as Unity's events do.
+        public void Invoke()
+        {
+            foreach (UnityAction a in listeners.ToArray())
+            {
+                try { a(); }
+                catch (System.Exception e) { Debug.LogException(e); }
+            }
+        }
     }
 
     public class UnityEvent<T>
     {
         readonly List<UnityAction<T>> listeners = new List<UnityAction<T>>();
         public void AddListener(UnityAction<T> a) { listeners.Add(a); }
-        public void Invoke(T v) { foreach (UnityAction<T> a in listeners.ToArray()) a(v); }
+        public void Invoke(T v)
+        {
+            foreach (UnityAction<T> a in listeners.ToArray())
+            {
+                try { a(v); }
+                catch (System.Exception e) { Debug.LogException(e); }
+            }
+        }
     }
 }
 
