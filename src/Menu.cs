@@ -115,6 +115,7 @@ public class Menu : MonoBehaviour
 		for (int i = 0; i < gLights.Length; i++) {
 			fLightIntesity[i] = gLights[i].GetComponent<Light>().intensity;
 		}
+		LoadGraphics();
 
 		// GraphicsChange and DynamicLights only act once this is set, so UI callbacks fired while
 		// values are being assigned during startup are ignored.

@@ -282,6 +282,7 @@ namespace UnityEngine
             Time.time = Time.unscaledTime = 0; Time.timeScale = 1;
             Input.mouseButton0 = false; Input.keysHeld.Clear();
             Physics.Reset();
+            QualitySettings.Reset();
             Networking.NetworkServer.Reset();
         }
 

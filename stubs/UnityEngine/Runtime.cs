@@ -161,11 +161,12 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
     }
 
-    /// <summary>The quality levels Unity ships with; the two lowest have no pixel lights.</summary>
+    /// <summary>The six quality levels Unity ships with (Ultra by default); the two lowest have no pixel lights.</summary>
     public static class QualitySettings
     {
         static int level = 5;
-        public static int pixelLightCount { get { return level <= 1 ? 0 : level; } }
+        internal static void Reset() { level = 5; }
+        public static int pixelLightCount { get { return level <= 1 ? 0 : level - 1; } }
         public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) { level = index; }
     }
