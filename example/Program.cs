@@ -43,7 +43,7 @@ public static class Host
         switch (w[0])
         {
             case "click":
-                Button button = Find<Button>(rest);
+                Button button = Find<Button>(rest) ?? Labelled(rest);
                 if (button == null) return "no active button " + rest;
                 button.onClick.Invoke();
                 break;
@@ -98,6 +98,18 @@ public static class Host
     {
         foreach (GameObject go in Engine.Objects())
             if (go.name == name && go.activeInHierarchy && go.GetComponent<T>() != null) return go.GetComponent<T>();
+        return null;
+    }
+
+    // A button known by the label it shows, as a player knows the side menu's items.
+    static Button Labelled(string label)
+    {
+        foreach (GameObject go in Engine.Objects())
+        {
+            Button b = go.GetComponent<Button>();
+            if (b == null || !go.activeInHierarchy) continue;
+            foreach (Text t in go.GetComponentsInChildren<Text>()) if (t.text == label) return b;
+        }
         return null;
     }
 

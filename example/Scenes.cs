@@ -265,7 +265,7 @@ public static class Scenes
             i.gAddButton = addButton; i.gRemoveButton = removeButton; i.tBlockCount = blockCount.Get<Text>();
             i.clips = new VideoClip[3]; i.player = video.Get<VideoPlayer>();
         });
-        camera.With<TheInstatiator>(t => t.ReadySparks = sparks);
+        camera.With<TheInstatiator>(t => t.ReadySparks = sparks).With<Clock>();
 
         // The buttons and fields, wired to the menu's handlers as the scene's inspector wires them.
         Button("SinglePlayer", canvas, menu.RemoveMenuSinglePlayer);

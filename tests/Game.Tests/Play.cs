@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,11 @@ public static class Play
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
         Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", prefs);
+        // A new process: the game's static fields, none of which has an initial value of its own, back at their defaults.
+        foreach (Type t in typeof(Menu).Assembly.GetTypes())
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsInitOnly && !f.IsLiteral && !t.IsGenericTypeDefinition)
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         Host.Start();
         return prefs;
     }
