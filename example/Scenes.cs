@@ -9,7 +9,8 @@ using UnityEngine.Video;
 
 public static class Scenes
 {
-    public const int SurfaceLayer = 8, RocketLayer = 9, UiLayer = 5;
+    // Rockets collide with blocks but not with each other (the code ignores 0 with 0) nor, once blown up (15), with anything.
+    public const int SurfaceLayer = 13, RocketLayer = 0, TouchLayer = 10, UiLayer = 5;
 
     public static void Register()
     {
@@ -90,7 +91,7 @@ public static class Scenes
         if (kind == 2) r.With<BaseCreator>(c => { c.fShrinkSpeed = 2; c.iChosenCargo = 1; c.gCargo = cargo; });
         r.With<MissileDetection>(m =>
         {
-            m.gExplosion = explosion; m.fExplosionRadius = kind == 0 ? 6 : 4; m.fExplosionForce = 500;
+            m.gExplosion = explosion; m.fExplosionRadius = kind == 0 ? 8 : 4; m.fExplosionForce = 500;
             m.fDamage = kind == 0 ? 60 : 20; m.fHealth = 50; m.fMinExplosionVelocity = kind == 2 ? 40 : 10;
         })
             .With<ForceController>(f => { f.fThrust = 20000; f.fTorque = 200; f.ThrustParticles = thrust; f.Exaust = exhaust; })
@@ -108,6 +109,20 @@ public static class Scenes
         return Prefab(r);
     }
 
+    // A bomber's cargo: a body pulled toward the planet that blows up where it lands, with what makes it special.
+    static GameObject Cargo(string name, float radius, float damage, GameObject explosion, Action<GameObject> special = null)
+    {
+        GameObject c = Make(name, tag: "Missile", layer: RocketLayer);
+        Make("Sprite", c).With<SpriteRenderer>();
+        c.With<Rigidbody>(b => { b.mass = 10; b.drag = 0.1f; b.constraints = RigidbodyConstraints.FreezePositionZ; })
+            .With<BoxCollider>(b => b.size = new Vector3(1, 1, 1))
+            .With<MissileDetection>(m => { m.gExplosion = explosion; m.fExplosionRadius = radius; m.fExplosionForce = 500; m.fDamage = damage; m.fHealth = 50; })
+            .With<Forces>()
+            .With<NetworkIdentity>();
+        if (special != null) special(c);
+        return Prefab(c);
+    }
+
     static void BuildGame()
     {
         // ---- prefabs ----
@@ -117,6 +132,21 @@ public static class Scenes
         GameObject player = Prefab(Make("Player", tag: "Player").With<NetworkIdentity>().With<Player>());
 
         GameObject explosion = Prefab(Make("Explosion").With<ParticleSystem>().With<TimeToDie>(t => { t.fCountDown = 1; t.fShrinkSpeed = 5; }).With<NetworkIdentity>());
+        GameObject bomb = Cargo("Bomb", 5, 60, explosion);
+        List<GameObject> carrierLoad = new List<GameObject>
+        {
+            bomb,
+            Cargo("NuclearBomb", 12, 150, explosion),
+            Prefab(Make("Blackhole").With<SpriteRenderer>().With<NetworkIdentity>().With<Animator>(a => a.AddState("Destroy", "bDestroy", true, scale: new Vector3(0.1f, 0.1f, 0.1f)))
+                .With<Blackhole>(h => { h.fCountdown = 3; h.fExplosionRadius = 12; h.fExplosionForce = 20000; })),
+            Cargo("Cluster", 4, 40, explosion, b => b.With<ClusterBomb>(k => k.Bomb = bomb)),
+            Cargo("Laser", 4, 20, explosion, b =>
+            {
+                Make("Ray", b).With<ParticleSystem>();
+                b.With<Satellite>(l => { l.iMaxRange = 60; l.fDamage = 30; l.gExplosion = explosion; l.typeCast = (1 << SurfaceLayer) | (1 << RocketLayer); });
+                b.Get<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
+            }),
+        };
         GameObject[] cargo = new GameObject[5];
         GameObject[] rockets = new GameObject[6];
         for (int i = 0; i < 6; i++) rockets[i] = Rocket(new[] { "Missile", "Bomber", "Lander" }[i % 3] + (i < 3 ? "" : "AI"), i % 3, i >= 3, explosion, cargo);
@@ -124,7 +154,7 @@ public static class Scenes
 
         GameObject baseObj = Make("Base").With<BaseSync>().With<NetworkIdentity>();
         Make("Glow", baseObj).With<SpriteRenderer>();
-        Make("BaseTouch", baseObj, "BaseTouch", RocketLayer, new Vector3(0, 1, 0)).With<BoxCollider>(c => { c.size = new Vector3(6, 4, 4); c.isTrigger = true; });
+        Make("BaseTouch", baseObj, "BaseTouch", TouchLayer, new Vector3(0, 1, 0)).With<BoxCollider>(c => { c.size = new Vector3(6, 4, 4); c.isTrigger = true; });
         Prefab(baseObj);
         GameObject healthBar = Prefab(Make("HealthBar", ui: true).With<Image>(i => i.color = new Color(0, 1, 0)).With<HealthBarSync>().With<NetworkIdentity>());
         healthBar.transform.localScale = new Vector3(3, 0.3f, 1);
@@ -234,7 +264,7 @@ public static class Scenes
             ownershipAnim = Anim("OwnershipDisplay", canvas), sideAnim = Anim("SideMenu", canvas), crossAnim = Anim("Cross", canvas),
             helpAnim = Anim("HelpPopup", canvas), builderAnim = Anim("BaseBuilding", canvas), nebulaAnim = Anim("Nebula", canvas),
             controlBarAnim = Anim("ControlBar", canvas), controllerAnim = Anim("ControllerButtons", canvas);
-        menuAnim.AddState("EndTextVisible", "bEnd", true, "bRestart", true, new GameEnd());
+        menuAnim.AddState("EndTextVisible", "bEnd", true, "bRestart", true, null, new GameEnd());
 
         Menu menu = camera.With<Menu>(m =>
         {
@@ -258,7 +288,7 @@ public static class Scenes
             i.gCustomButton = customButton; i.gLaunchButton = launchButton; i.MoneyNotifPanel = moneyNotif;
             i.ContactRocket = rockets[0]; i.CarrierRocket = rockets[1]; i.LanderRocket = rockets[2];
             i.AIContactRocket = rockets[3]; i.AICarrierRocket = rockets[4]; i.AILanderRocket = rockets[5];
-            i.CarrierLoad = new List<GameObject>();
+            i.CarrierLoad = carrierLoad;
             i.sprites = new Sprite[3]; i.carrierAttachmentSprites = new Sprite[5]; i.landerAttachmentSprites = new Sprite[5];
             i.gNotificationTemplate = notification; i.FuelIndicator = fuel; i.PullAssist = pullAssist;
             i.gHelpNotification = help; i.aAnimateHelp = helpAnim; i.aAnimateBaseBuilding = builderAnim;

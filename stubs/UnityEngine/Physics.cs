@@ -264,14 +264,17 @@ namespace UnityEngine
             return r.ToArray();
         }
 
-        static bool Touching(Collider a, Collider b)
+        // Whether the shapes come within skin of each other (skin 0: whether they overlap).
+        static bool Touching(Collider a, Collider b, float skin = 0)
         {
             SphereCollider sa = a as SphereCollider, sb = b as SphereCollider;
-            if (sa != null && sb != null) return (sa.worldCenter - sb.worldCenter).magnitude <= sa.worldRadius + sb.worldRadius;
-            if (sa != null) return b.SqrDistance(sa.worldCenter) <= sa.worldRadius * sa.worldRadius;
-            if (sb != null) return a.SqrDistance(sb.worldCenter) <= sb.worldRadius * sb.worldRadius;
-            return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y && a.min.z <= b.max.z && a.max.z >= b.min.z;
+            if (sa != null && sb != null) return (sa.worldCenter - sb.worldCenter).magnitude < sa.worldRadius + sb.worldRadius + skin;
+            if (sa != null) return b.SqrDistance(sa.worldCenter) < (sa.worldRadius + skin) * (sa.worldRadius + skin);
+            if (sb != null) return a.SqrDistance(sb.worldCenter) < (sb.worldRadius + skin) * (sb.worldRadius + skin);
+            return a.min.x < b.max.x + skin && a.max.x > b.min.x - skin && a.min.y < b.max.y + skin && a.max.y > b.min.y - skin && a.min.z < b.max.z + skin && a.max.z > b.min.z - skin;
         }
+
+        const float Skin = 0.05f;
 
         static long Key(Collider a, Collider b)
         {
@@ -302,18 +305,23 @@ namespace UnityEngine
                     if (c.enabled && ownerOf(c) == rb) moving.Add(c);
             HashSet<long> now = new HashSet<long>();
             List<KeyValuePair<Collider, Collider>> began = new List<KeyValuePair<Collider, Collider>>();
+            // A moving body may not move into a solid collider it was clear of: it stops at its edge.
+            Dictionary<Rigidbody, List<Collider>> blocked = new Dictionary<Rigidbody, List<Collider>>();
             foreach (Collider a in moving)
             {
                 Rigidbody ra = ownerOf(a);
                 foreach (Collider b in all)
                 {
-                    if (a == b || ignored[a.gameObject.layer, b.gameObject.layer] || !Touching(a, b)) continue;
+                    if (a == b || ignored[a.gameObject.layer, b.gameObject.layer] || !Touching(a, b, Skin)) continue;
                     Rigidbody rbb = ownerOf(b);
                     if (ra == rbb) continue;
                     if (rbb != null && before.ContainsKey(rbb) && b.GetInstanceID() < a.GetInstanceID()) continue;
                     long k = Key(a, b);
                     now.Add(k);
                     if (!contacts.Contains(k)) began.Add(new KeyValuePair<Collider, Collider>(a, b));
+                    if (a.isTrigger || b.isTrigger || !Touching(a, b) || TouchedBefore(a, ra, b, rbb, before)) continue;
+                    Block(blocked, ra, b);
+                    if (rbb != null && before.ContainsKey(rbb)) Block(blocked, rbb, a);
                 }
             }
             // Contacts between bodies that did not move this step stay as they were.
@@ -332,7 +340,6 @@ namespace UnityEngine
             foreach (KeyValuePair<Collider, Collider> p in began) contactPairs[Key(p.Key, p.Value)] = p;
             foreach (KeyValuePair<Collider, Collider> p in ended) contactPairs.Remove(Key(p.Key, p.Value));
 
-            HashSet<Rigidbody> stopped = new HashSet<Rigidbody>();
             foreach (KeyValuePair<Collider, Collider> p in began)
             {
                 Collider a = p.Key, b = p.Value;
@@ -346,22 +353,57 @@ namespace UnityEngine
                 Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rbb != null ? rbb.velocity : Vector3.zero);
                 Send(a, "OnCollisionEnter", new Collision { collider = b, rigidbody = rbb, relativeVelocity = rel });
                 Send(b, "OnCollisionEnter", new Collision { collider = a, rigidbody = ra, relativeVelocity = -rel });
-                if (ra != null && before.ContainsKey(ra)) stopped.Add(ra);
-                if (rbb != null && before.ContainsKey(rbb)) stopped.Add(rbb);
             }
-            // A moving body that hits something solid stops where it was.
-            foreach (Rigidbody rb in stopped)
-            {
-                rb.transform.position = before[rb];
-                rb.velocity = Vector3.zero;
-                rb.angularVelocity = Vector3.zero;
-            }
+            foreach (KeyValuePair<Rigidbody, List<Collider>> stop in blocked) StopAtEdge(stop.Key, before[stop.Key], stop.Value);
             foreach (KeyValuePair<Collider, Collider> p in ended)
             {
                 if (!p.Key || !p.Value || !(p.Key.isTrigger || p.Value.isTrigger)) continue;
                 Send(p.Key, "OnTriggerExit", p.Value);
                 Send(p.Value, "OnTriggerExit", p.Key);
             }
+        }
+
+        static void Block(Dictionary<Rigidbody, List<Collider>> blocked, Rigidbody rb, Collider by)
+        {
+            List<Collider> list;
+            if (!blocked.TryGetValue(rb, out list)) blocked[rb] = list = new List<Collider>();
+            list.Add(by);
+        }
+
+        // Moves the body back along this step's path to where it clears what blocked it, and stops it.
+        static void StopAtEdge(Rigidbody rb, Vector3 from, List<Collider> blockers)
+        {
+            if (!rb) return;
+            Vector3 to = rb.transform.position;
+            Collider[] own = Array.FindAll(rb.GetComponentsInChildren<Collider>(), c => c.enabled && !c.isTrigger);
+            float clear = 0, hit = 1;
+            for (int i = 0; i < 6; i++)
+            {
+                float t = (clear + hit) / 2;
+                rb.transform.position = from + (to - from) * t;
+                bool overlaps = false;
+                foreach (Collider c in own) { c.Refresh(); foreach (Collider b in blockers) if (b && Touching(c, b)) overlaps = true; }
+                if (overlaps) hit = t; else clear = t;
+            }
+            rb.transform.position = from + (to - from) * clear;
+            rb.velocity = Vector3.zero;
+            rb.angularVelocity = Vector3.zero;
+        }
+
+        // Whether the two already touched where their bodies stood before this step: a body that starts moving
+        // out of a pile is not stopped by what it lay against.
+        static bool TouchedBefore(Collider a, Rigidbody ra, Collider b, Rigidbody rb, Dictionary<Rigidbody, Vector3> before)
+        {
+            Rigidbody[] moved = new[] { ra, rb };
+            Vector3[] now = new Vector3[2];
+            for (int i = 0; i < 2; i++)
+                if (moved[i] != null && before.ContainsKey(moved[i])) { now[i] = moved[i].transform.position; moved[i].transform.position = before[moved[i]]; }
+            a.Refresh(); b.Refresh();
+            bool touched = Touching(a, b);
+            for (int i = 0; i < 2; i++)
+                if (moved[i] != null && before.ContainsKey(moved[i])) moved[i].transform.position = now[i];
+            a.Refresh(); b.Refresh();
+            return touched;
         }
 
         // To the collider's own object and to its body's object, as Unity sends them.

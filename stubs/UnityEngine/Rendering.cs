@@ -92,15 +92,17 @@ namespace UnityEngine
         {
             public string name, enter, leave;
             public object enterValue, leaveValue;
+            public Vector3? scale;
             public StateMachineBehaviour[] behaviours;
         }
-        readonly List<State> states = new List<State>();
+        List<State> states = new List<State>();
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         State current;
 
-        public void AddState(string name, string enter, object enterValue, string leave = null, object leaveValue = null, params StateMachineBehaviour[] behaviours)
+        /// <summary>A state; scale, when given, is the pose its clip leaves the object in.</summary>
+        public void AddState(string name, string enter, object enterValue, string leave = null, object leaveValue = null, Vector3? scale = null, params StateMachineBehaviour[] behaviours)
         {
-            states.Add(new State { name = name, enter = enter, enterValue = enterValue, leave = leave, leaveValue = leaveValue, behaviours = behaviours });
+            states.Add(new State { name = name, enter = enter, enterValue = enterValue, leave = leave, leaveValue = leaveValue, scale = scale, behaviours = behaviours });
         }
 
         public void SetBool(string n, bool v) { Set(n, v); }
@@ -123,7 +125,10 @@ namespace UnityEngine
                 foreach (StateMachineBehaviour b in left.behaviours) b.OnStateExit(this, new AnimatorStateInfo { name = left.name }, 0);
             }
             if (current == null)
+            {
                 current = states.Find(s => Holds(s.enter, s.enterValue) && !Holds(s.leave, s.leaveValue));
+                if (current != null && current.scale.HasValue) transform.localScale = current.scale.Value;
+            }
         }
     }
 }

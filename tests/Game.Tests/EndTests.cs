@@ -16,7 +16,7 @@ public class EndTests
     public void LosingTheLastBaseEndsTheMatchAndTheEndTextRestarts()
     {
         string prefs = Play.Start();
-        SinglePlayerTests.StartSinglePlayer(true);
+        Play.StartSinglePlayer(true);
         Play.Do("wait 12");
         DestroyBase(1);
         Play.Do("wait 0.5");
@@ -32,7 +32,7 @@ public class EndTests
         Assert.Empty(GameObject.FindGameObjectsWithTag("Missile"));
 
         // The next win needs one fewer; a loss reads "Game over" and counts nothing.
-        SinglePlayerTests.StartSinglePlayer(false);
+        Play.StartSinglePlayer(false);
         Play.Do("wait 15");
         DestroyBase(0);
         Play.Do("wait 0.5");

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -41,6 +42,36 @@ public static class Play
         foreach (GameObject go in Engine.Objects())
             if (go.name == name && go.GetComponent<T>() != null) return go.GetComponent<T>();
         return null;
+    }
+
+    /// <summary>Leaves the title for a single-player match, reading its three help pop-ups or not.</summary>
+    public static void StartSinglePlayer(bool dismissHelp)
+    {
+        Do("press 600 300", "wait 0.1", "release", "click SinglePlayer");
+        if (dismissHelp) Do("wait 1", "click HelpButton", "wait 1.5", "click HelpButton", "wait 1.5", "click HelpButton");
+    }
+
+    public static int BaseTouchIndex(int team)
+    {
+        GameObject[] touches = Engine.Objects().Where(go => go.name == "BaseTouch").ToArray();
+        return System.Array.FindIndex(touches, t => t.transform.parent.gameObject == TeamManager.Teams[team].Bases[0].BaseObj);
+    }
+
+    public static Vector3 Screen(GameObject go) { return Camera.main.WorldToScreenPoint(go.transform.position); }
+
+    /// <summary>Starts a match with both bases down and the launch's help already read.</summary>
+    public static void ReadyToLaunch()
+    {
+        Start();
+        StartSinglePlayer(true);
+        Do("wait 12", "click Rocket", "wait 1", "click HelpButton", "click Missile", "wait 1", "click HelpButton");
+    }
+
+    /// <summary>Presses on the rocket, drags it by (dx, dy) pixels and lets go.</summary>
+    public static void Pull(GameObject rocket, float dx, float dy)
+    {
+        Vector3 p = Screen(rocket);
+        Do("press " + p.x + " " + p.y, "wait 0.1", "press " + (p.x + dx) + " " + (p.y + dy), "wait 0.1", "release", "wait 0.1");
     }
 
     public static int Menu { get { return Find<Animator>("MenuAnimator").GetInteger("iMenu"); } }

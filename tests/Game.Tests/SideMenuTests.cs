@@ -12,7 +12,7 @@ public class SideMenuTests
     public void ItemsAreChargedAndRefundedAndTheUnaffordableGreyed()
     {
         Play.Start();
-        SinglePlayerTests.StartSinglePlayer(true);
+        Play.StartSinglePlayer(true);
         Play.Do("wait 14", "click Rocket", "wait 1", "click HelpButton");
         Assert.Equal(2, SideMenuManager.iSideMenuLayer);
 

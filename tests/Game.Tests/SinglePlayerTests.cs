@@ -5,17 +5,11 @@ using Xunit;
 // J3: the single-player start.
 public class SinglePlayerTests
 {
-    public static void StartSinglePlayer(bool dismissHelp)
-    {
-        Play.Do("press 600 300", "wait 0.1", "release", "click SinglePlayer");
-        if (dismissHelp) Play.Do("wait 1", "click HelpButton", "wait 1.5", "click HelpButton", "wait 1.5", "click HelpButton");
-    }
-
     [Fact]
     public void TeamsLandTheirBasesUnderHelpThatFreezesTimeOnce()
     {
         string prefs = Play.Start();
-        StartSinglePlayer(false);
+        Play.StartSinglePlayer(false);
         Assert.Equal(new[] { "Alpha", "Beta" }, TeamManager.Teams.ConvertAll(t => t.TeamName).ToArray());
         Assert.Equal(1, Camera.main.GetComponent<AITeam>().iTeam);
         Assert.False(GameObject.FindGameObjectWithTag("Moon").GetComponent<SphereCollider>().enabled);
@@ -52,7 +46,7 @@ public class SinglePlayerTests
 
         // A dismissed pop-up never shows again.
         Play.Start(prefs);
-        StartSinglePlayer(false);
+        Play.StartSinglePlayer(false);
         Play.Do("wait 1");
         Assert.Equal(1f, Time.timeScale);
         Assert.DoesNotContain("isOpen=True", Play.Show());
