@@ -10,7 +10,7 @@ using UnityEngine.Video;
 public static class Scenes
 {
     // Rockets collide with blocks but not with each other (the code ignores 0 with 0) nor, once blown up (15), with anything.
-    public const int SurfaceLayer = 13, RocketLayer = 0, TouchLayer = 10, UiLayer = 5;
+    public const int SurfaceLayer = 13, RocketLayer = 0, TouchLayer = 10, BulletLayer = 12, UiLayer = 5;
 
     public static void Register()
     {
@@ -123,8 +123,33 @@ public static class Scenes
         return Prefab(c);
     }
 
+    // A turret's pooled bullet: it hits rockets only.
+    static GameObject Bullet<T>(string name) where T : Component
+    {
+        GameObject b = Make(name, layer: BulletLayer).With<Rigidbody>(r => r.mass = 1).With<SphereCollider>(c => c.radius = 0.3f).With<T>().With<NetworkIdentity>();
+        Make("Mesh", b).With<MeshRenderer>();
+        return Prefab(b);
+    }
+
+    // What a lander drops: a turret, a money maker or a force field, on the block it lands on.
+    static GameObject Drop(string name, bool solid, Action<GameObject> what)
+    {
+        GameObject d = Make(name, tag: solid ? "Surface" : null, layer: solid ? SurfaceLayer : 0).With<NetworkIdentity>();
+        Make("Mesh", d).With<MeshRenderer>();
+        if (solid)
+            d.With<Rigidbody>(r => { r.mass = 5; r.constraints = RigidbodyConstraints.FreezeAll; })
+                .With<BoxCollider>(c => c.size = new Vector3(2, 2, 2))
+                .With<CollisionDetect>(c => { c.fHealth = 200; c.fDecrease = 1; })
+                .With<Forces>(f => f.fForce = 50000);
+        what(d);
+        return Prefab(d);
+    }
+
     static void BuildGame()
     {
+        // The project's layer matrix: bullets hit rockets and nothing else.
+        foreach (int layer in new[] { TouchLayer, BulletLayer, SurfaceLayer, 14 }) Physics.IgnoreLayerCollision(BulletLayer, layer);
+
         // ---- prefabs ----
         GameObject block = Block("Block", "Surface", 100);
         GameObject baseBlock = Block("BaseBlock", "Base", 100);
@@ -147,7 +172,16 @@ public static class Scenes
                 b.Get<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
             }),
         };
-        GameObject[] cargo = new GameObject[5];
+        GameObject bullet = Bullet<Bullet>("Bullet"), trackingBullet = Bullet<BulletTrack>("TrackingBullet");
+        GameObject[] cargo =
+        {
+            Drop("Turret", true, d => d.With<Turret>(t => { t.gMunition = bullet; t.gTrackingMunition = trackingBullet; })),
+            null,
+            Drop("MoneyMaker", false, d => d.With<ParticleSystem>().With<MoneyMaker>()),
+            Drop("TrackerTurret", true, d => d.With<Turret>(t => { t.gMunition = bullet; t.gTrackingMunition = trackingBullet; t.bTrack = true; })),
+            Drop("ForceField", false, d => d.With<SphereCollider>(c => { c.radius = 8; c.isTrigger = true; }).With<ForceField>()
+                .With<Animator>(a => a.AddState("ForcefieldClose", "bOpen", false))),
+        };
         GameObject[] rockets = new GameObject[6];
         for (int i = 0; i < 6; i++) rockets[i] = Rocket(new[] { "Missile", "Bomber", "Lander" }[i % 3] + (i < 3 ? "" : "AI"), i % 3, i >= 3, explosion, cargo);
         GameObject sparks = Prefab(Make("ReadySparks").With<ParticleSystem>().With<TimeToDie>(t => { t.fCountDown = 1; t.fShrinkSpeed = 5; }));

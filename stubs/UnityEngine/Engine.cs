@@ -204,7 +204,7 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); t != null && !engineBases.Contains(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsInitOnly && !f.FieldType.IsPointer) f.SetValue(to, Remap(f.GetValue(from), map));
+                    if (!f.IsInitOnly && !f.IsNotSerialized) f.SetValue(to, Remap(f.GetValue(from), map));
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
@@ -303,13 +303,7 @@ namespace UnityEngine
             float dt = FixedStep * Time.timeScale;
             Time.deltaTime = dt;
             Time.unscaledTime += FixedStep;
-            foreach (MonoBehaviour mb in toStart.ToArray())
-            {
-                if (mb.destroyed || !mb.gameObject.activeInHierarchy || !mb.enabled) continue;
-                toStart.Remove(mb);
-                mb.started = true;
-                Call(mb, "Start");
-            }
+            RunStarts();
             updating.RemoveAll(mb => mb.destroyed);
             List<MonoBehaviour> live = new List<MonoBehaviour>(updating);
             if (dt > 0)
@@ -320,6 +314,8 @@ namespace UnityEngine
                 fixedSteps++;
             }
             Time.time += dt;
+            RunStarts();
+            live = new List<MonoBehaviour>(updating);
             foreach (MonoBehaviour mb in live) if (Alive(mb)) Invoke(mb, FrameMethods(mb.GetType())[1]);
             foreach (Coroutine c in coroutines.ToArray())
                 if (!c.done && c.lastFrame < frame && c.Ready()) c.Step();
@@ -339,6 +335,23 @@ namespace UnityEngine
                 int index = sceneToLoad.Value;
                 sceneToLoad = null;
                 LoadSceneNow(index);
+            }
+        }
+
+        // Start before a behaviour's first physics step or Update, also for what another Start just made.
+        static void RunStarts()
+        {
+            for (bool ran = true; ran; )
+            {
+                ran = false;
+                foreach (MonoBehaviour mb in toStart.ToArray())
+                {
+                    if (mb.destroyed || !mb.gameObject.activeInHierarchy || !mb.enabled) continue;
+                    toStart.Remove(mb);
+                    mb.started = true;
+                    ran = true;
+                    Call(mb, "Start");
+                }
             }
         }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         public Shader shader;
         public Color color = Color.white;
-        internal Renderer owner;
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; color = source.color; name = source.name; }
         public void SetFloat(int id, float value) { floats[id] = value; }
@@ -35,18 +34,17 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material sharedMaterial;
+        // The material this renderer has as its own; a copy made by Instantiate shares it until it asks for its own.
+        [NonSerialized] Material instance;
         public Material material
         {
             get
             {
-                if (sharedMaterial == null || sharedMaterial.owner != this)
-                {
-                    sharedMaterial = sharedMaterial == null ? new Material((Shader)null) : new Material(sharedMaterial);
-                    sharedMaterial.owner = this;
-                }
+                if (sharedMaterial == null || sharedMaterial != instance)
+                    sharedMaterial = instance = sharedMaterial == null ? new Material((Shader)null) : new Material(sharedMaterial);
                 return sharedMaterial;
             }
-            set { sharedMaterial = value; }
+            set { sharedMaterial = instance = value; }
         }
     }
     public class MeshRenderer : Renderer { }

@@ -74,5 +74,17 @@ public static class Play
         Do("press " + p.x + " " + p.y, "wait 0.1", "press " + (p.x + dx) + " " + (p.y + dy), "wait 0.1", "release", "wait 0.1");
     }
 
+    /// <summary>Lets time pass until the condition holds or that much game time has gone; says which.</summary>
+    public static bool WaitFor(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f) Do("wait 0.1");
+        return condition();
+    }
+
+    public static bool Notified(string text)
+    {
+        return Engine.Objects().Any(go => go.name == "Notification(Clone)" && go.GetComponent<UnityEngine.UI.Text>().text == text);
+    }
+
     public static int Menu { get { return Find<Animator>("MenuAnimator").GetInteger("iMenu"); } }
 }
