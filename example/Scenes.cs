@@ -102,7 +102,9 @@ public static class Scenes
         if (kind == 0) Make("Nose", r, position: new Vector3(0, 0, 2)).With<BoxCollider>(c => c.size = new Vector3(0.5f, 0.5f, 0.5f)).With<RocketChildCollider>();
         if (ai)
         {
-            r.With<RControl>(c => { c.fThrust = 20000; c.fTorque = 1000; c.ThrustParticles = thrust; });
+            // Its net was trained on a lighter pull and a body that turns freely.
+            r.With<RControl>(c => { c.fThrust = 20000; c.fTorque = 1000; c.ThrustParticles = thrust; })
+                .With<Forces>(f => f.fForce = 300000).With<Rigidbody>(b => b.angularDrag = 0.05f);
             Make("LeftSensor", r, position: new Vector3(-2, 0, 3)).With<SphereCollider>(c => { c.radius = 1.5f; c.isTrigger = true; }).With<Trigger>(t => t.ID = 0);
             Make("RightSensor", r, position: new Vector3(2, 0, 3)).With<SphereCollider>(c => { c.radius = 1.5f; c.isTrigger = true; }).With<Trigger>(t => t.ID = 1);
         }

@@ -26,6 +26,7 @@ public class BomberTests
     {
         Play.ReadyToLaunch();
         Play.Do("click CrossButton");
+        Play.QuietAI();
 
         float money = SideMenuManager.fMoney;
         LaunchBomber("Bomb", true);

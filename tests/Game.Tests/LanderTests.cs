@@ -30,6 +30,7 @@ public class LanderTests
     {
         Play.ReadyToLaunch();
         Play.Do("click CrossButton");
+        Play.QuietAI();
 
         GameObject lander = Launch("Tracker Turret", 150, -100, true);
         Assert.True(Play.WaitFor(() => Play.Notified("Base Created!"), 10));
@@ -50,7 +51,7 @@ public class LanderTests
         Assert.True(lander == null, "the lander shrank away");
         Assert.Single(TeamManager.Teams[0].Turrets);
 
-        Play.Do("wait 6");
+        Play.Do("wait 8");
         Launch("Money", -150, -100);
         Assert.True(Play.WaitFor(() => GameObject.Find("MoneyMaker(Clone)") != null, 12));
         float money = SideMenuManager.fMoney;

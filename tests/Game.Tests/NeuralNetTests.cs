@@ -106,12 +106,15 @@ public class NeuralNetTests
     {
         NeuralNet withBias = NewGA(1, 1, 0f, true).getCandidate(0).Net;
         NeuralNet noBias = NewGA(1, 1, 0f, false).getCandidate(0).Net;
+        // The second hidden layer is linear, so its outputs show the bias weight's part without saturating.
         foreach (NeuralNet net in new[] { withBias, noBias })
         {
-            List<float> before = Run(net, Inputs);
-            net.getOutputLayer().getNeuron(0).updateWeight(5, net.getOutputLayer().getNeuron(0).getWeight(5) + 0.5f);
-            bool changed = Run(net, Inputs)[0] != before[0];
-            Assert.Equal(net == withBias, changed);
+            Run(net, Inputs);
+            float before = net.getHiddenLayer(1).Outputs[0];
+            Neuron n = net.getHiddenLayer(1).getNeuron(0);
+            n.updateWeight(5, n.getWeight(5) + 0.5f);
+            Run(net, Inputs);
+            Assert.Equal(net == withBias ? before + 0.5f : before, net.getHiddenLayer(1).Outputs[0], 4);
         }
     }
 }

@@ -74,6 +74,12 @@ public static class Play
         Do("press " + p.x + " " + p.y, "wait 0.1", "press " + (p.x + dx) + " " + (p.y + dy), "wait 0.1", "release", "wait 0.1");
     }
 
+    /// <summary>Stops the AI opponent's launches, for tests of the player's own rockets that take a while.</summary>
+    public static void QuietAI()
+    {
+        Camera.main.GetComponent<AITeam>().StopAllCoroutines();
+    }
+
     /// <summary>Lets time pass until the condition holds or that much game time has gone; says which.</summary>
     public static bool WaitFor(Func<bool> condition, float seconds)
     {

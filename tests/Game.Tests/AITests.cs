@@ -1,0 +1,49 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// J9: every 20 s the AI launches what it can pay for from a ready base, flown by its neural net.
+public class AITests
+{
+    static GameObject Named(string name) { return Engine.Objects().FirstOrDefault(go => go.name == name); }
+
+    static float AlphaBaseHealth()
+    {
+        return TeamManager.Teams[0].Bases.Sum(b => b.BaseObj.GetComponentsInChildren<CollisionDetect>().Sum(c => c.fCurrentHealth));
+    }
+
+    [Fact]
+    public void TheAILandsThenBombsThenFiresMissilesAtTheNearestEnemyBase()
+    {
+        Play.Start();
+        Play.StartSinglePlayer(true);
+        Team ai = TeamManager.Teams[1];
+        Assert.Equal(1500f, ai.fMoney);
+
+        // A lander first, while a surface is free and the money lasts; it founds a base.
+        Assert.True(Play.WaitFor(() => Named("LanderAI(Clone)") != null, 25));
+        GameObject lander = Named("LanderAI(Clone)");
+        Assert.Equal(500f, ai.fMoney);
+        Assert.Equal(1, lander.GetComponent<BaseCreator>().iChosenCargo);
+        Vector3 from = lander.transform.position;
+        Play.Do("wait 3");
+        Assert.True(Vector3.Distance(from, lander.transform.position) > 1, "the net flies it");
+        Assert.True(Play.WaitFor(() => ai.Bases.Count == 2, 45));
+
+        // Then a bomber with the dearest cargo left money pays for, then missiles.
+        Assert.True(Play.WaitFor(() => Named("BomberAI(Clone)") != null, 25));
+        GameObject bomber = Named("BomberAI(Clone)");
+        Assert.Equal(0f, ai.fMoney);
+        Assert.Same(Camera.main.GetComponentInChildren<SideMenuManager>().CarrierLoad[0], bomber.GetComponent<BomberTrigger>().gBomb);
+        Assert.True(Play.WaitFor(() => Named("MissileAI(Clone)") != null, 25));
+        MissileDetection missile = Named("MissileAI(Clone)").GetComponent<MissileDetection>();
+
+        // The bomber lets its bomb go over the enemy base, and the missiles blow up there.
+        bool released = false;
+        Play.WaitFor(() => (released |= bomber != null && bomber.GetComponent<BomberTrigger>().bReleased) || bomber == null, 60);
+        Assert.True(released, "the bomber let go of its bomb");
+        Assert.True(Play.WaitFor(() => missile.bBlowUp, 60), "the missile blew up");
+        Assert.True(TeamManager.Teams[0].Bases.Count == 0 || AlphaBaseHealth() < 800);
+        Assert.True(ai.fMoney > 0, "the AI is paid for what it hit");
+    }
+}
