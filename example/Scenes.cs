@@ -227,10 +227,9 @@ public static class Scenes
                 s.Top = top; s.TopDark = topDark; s.Bottom = bottom; s.BottomDark = bottomDark;
             }));
 
-        GameObject lobbyLabel = Ui("LobbyLabel", null);
+        GameObject lobbyLabel = Button("LobbyLabel", null, null);
         Ui("LobbyName", lobbyLabel, "");
         Ui("Lock", lobbyLabel, tag: "Key").With<Image>(i => i.color = new Color(1, 1, 1, 0));
-        Button("Join", lobbyLabel, null);
         lobbyLabel.With<LobbyLabel>();
         Prefab(lobbyLabel);
 

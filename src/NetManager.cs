@@ -148,9 +148,8 @@ public class NetManager : NetworkManager
             pass = string.Empty;
         }
 
-        // Always joins the first match found, whatever id is; foundMatches must already hold at
-        // least one entry.
-        networkMatch.JoinMatch(foundMatches[0].networkId, pass, string.Empty, string.Empty, 0, 0, OnMatchJoined);
+        // Joins the match the player chose; id indexes foundMatches.
+        networkMatch.JoinMatch(foundMatches[id].networkId, pass, string.Empty, string.Empty, 0, 0, OnMatchJoined);
 
         online = true;
     }

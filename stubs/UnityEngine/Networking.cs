@@ -204,20 +204,31 @@ namespace UnityEngine.Networking
 
         public virtual void StopHost()
         {
-            bool wasActive = NetworkServer.active;
             NetworkServer.active = false;
             clientActive = false;
             foreach (GameObject go in NetworkServer.spawned) Destroy(go);
             NetworkServer.spawned.Clear();
             NetworkServer.connectionList.Clear();
-            if (wasActive && matchMaker != null && hostedMatch != null) matchMaker.DestroyMatch(hostedMatch.networkId);
+            // A host's match closes with it, as UNET destroys it when the server stops.
+            if (hostedMatch != null) NetworkMatch.matches.RemoveAll(m => m.id == hostedMatch.networkId);
             hostedMatch = null;
         }
+
+        public NetworkClient client;
 
         public virtual NetworkClient StartClient(MatchInfo info)
         {
             clientActive = true;
-            return new NetworkClient();
+            return client = new NetworkClient { connection = new NetworkConnection() };
+        }
+
+        /// <summary>The host this client joined drops it, with the error it dropped with.</summary>
+        public void ClientDisconnected(NetworkError error)
+        {
+            NetworkConnection conn = client != null ? client.connection : new NetworkConnection();
+            conn.lastError = error;
+            conn.isConnected = false;
+            OnClientDisconnect(conn);
         }
         public virtual void StopClient() { clientActive = false; }
 
@@ -242,7 +253,10 @@ namespace UnityEngine.Networking
         }
     }
 
-    public class NetworkClient { }
+    public class NetworkClient
+    {
+        public NetworkConnection connection;
+    }
 }
 
 namespace UnityEngine.Networking.NetworkSystem
