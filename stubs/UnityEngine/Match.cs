@@ -9,7 +9,6 @@ namespace UnityEngine.Networking.Match
     {
         public NetworkID networkId;
         public NetworkAccessToken accessToken = new NetworkAccessToken();
-        public NodeID nodeId;
     }
 
     public class MatchInfoSnapshot
@@ -24,7 +23,6 @@ namespace UnityEngine.Networking.Match
     public class NetworkMatch : MonoBehaviour
     {
         public delegate void DataResponseDelegate<T>(bool success, string extendedInfo, T responseData);
-        public delegate void BasicResponseDelegate(bool success, string extendedInfo);
 
         internal class Entry
         {
@@ -67,12 +65,6 @@ namespace UnityEngine.Networking.Match
             e.players++;
             if (e.host != null && e.host.hostedMatch != null && e.host.hostedMatch.networkId == e.id) e.host.ConnectRemote();
             callback(true, "", new MatchInfo { networkId = e.id });
-        }
-
-        public void DestroyMatch(NetworkID netId, int requestDomain = 0, BasicResponseDelegate callback = null)
-        {
-            matches.RemoveAll(m => m.id == netId);
-            if (callback != null) callback(true, "");
         }
     }
 }

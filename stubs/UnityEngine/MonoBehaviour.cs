@@ -12,7 +12,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public class WaitForFixedUpdate : YieldInstruction { }
-    public class WaitForEndOfFrame : YieldInstruction { }
     public class WaitUntil : YieldInstruction
     {
         internal Func<bool> predicate;
@@ -46,7 +45,7 @@ namespace UnityEngine
 
         internal bool Ready()
         {
-            if (waitingFor == null || waitingFor is WaitForEndOfFrame) return true;
+            if (waitingFor == null) return true;
             if (waitingFor is WaitForSeconds) return Time.time >= resumeAt;
             if (waitingFor is WaitForFixedUpdate) return Engine.fixedSteps > fixedStepsSeen;
             if (waitingFor is Coroutine) return ((Coroutine)waitingFor).done;
@@ -109,6 +108,5 @@ namespace UnityEngine
         {
             foreach (Coroutine c in Engine.coroutines) if (c.owner == (object)this) c.done = true;
         }
-        public static void print(object message) { Debug.Log(message); }
     }
 }

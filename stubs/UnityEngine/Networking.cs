@@ -48,7 +48,6 @@ namespace UnityEngine.Networking
 
         public virtual void OnStartServer() { }
         public virtual void OnStartClient() { }
-        public virtual void OnStartLocalPlayer() { }
         public virtual bool OnSerialize(NetworkWriter writer, bool initialState) { return false; }
         public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
 
@@ -102,7 +101,6 @@ namespace UnityEngine.Networking
                 {
                     if (server) nb.OnStartServer();
                     nb.OnStartClient();
-                    if (nb.isLocalPlayer) nb.OnStartLocalPlayer();
                 }
                 catch (Exception e) { Debug.LogException(e); }
             }
@@ -114,7 +112,6 @@ namespace UnityEngine.Networking
         public static bool active { get; internal set; }
         internal static readonly List<GameObject> spawned = new List<GameObject>();
         internal static readonly List<NetworkConnection> connectionList = new List<NetworkConnection>();
-        public static List<NetworkConnection> connections { get { return connectionList; } }
 
         internal static void Reset()
         {
@@ -150,13 +147,9 @@ namespace UnityEngine.Networking
     public class NetworkManager : MonoBehaviour
     {
         public GameObject playerPrefab;
-        public NetworkMatch matchMaker;
-        public static NetworkManager singleton;
         internal static bool clientActive;
         NetworkConnection localConnection;
         internal MatchInfo hostedMatch;
-
-        public NetworkManager() { singleton = this; }
 
         public virtual void StartHost()
         {
@@ -232,10 +225,6 @@ namespace UnityEngine.Networking
         }
         public virtual void StopClient() { clientActive = false; }
 
-        public void StartMatchMaker()
-        {
-            if (matchMaker == null) matchMaker = gameObject.AddComponent<NetworkMatch>();
-        }
         public void StopMatchMaker() { }
 
         public virtual void OnServerConnect(NetworkConnection conn) { }
@@ -268,7 +257,6 @@ namespace UnityEngine.Networking.NetworkSystem
 namespace UnityEngine.Networking.Types
 {
     public enum NetworkID : ulong { Invalid = ulong.MaxValue }
-    public enum NodeID : ushort { Invalid = 0 }
     public class NetworkAccessToken
     {
         public byte[] array = new byte[64];

@@ -38,7 +38,6 @@ namespace UnityEngine
             else Engine.destroyQueue.Add(obj);
         }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -53,13 +52,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Engine.Clone(original, position, rotation, null);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.Objects())
-                if (go.activeInHierarchy) { T c = go.GetComponent(typeof(T)) as T; if (c != null) return c; }
-            return null;
         }
     }
 
@@ -189,7 +181,6 @@ namespace UnityEngine
             foreach (GameObject go in Engine.Objects()) if (go.name == name && go.activeInHierarchy) return go;
             return null;
         }
-        public bool CompareTag(string t) { return tag == t; }
     }
 
     public class Component : Object
@@ -206,7 +197,6 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type t) { return gameObject_.GetComponentInChildren(t); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject_.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject_.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObject_.tag == t; }
     }
 
     public class Behaviour : Component
@@ -223,6 +213,5 @@ namespace UnityEngine
                     Engine.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return enabled_ && gameObject_.activeInHierarchy; } }
     }
 }

@@ -22,7 +22,6 @@ namespace UnityEngine
         public float drag;
         public float angularDrag = 0.05f;
         public float maxAngularVelocity = 7f;
-        public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
         public Vector3 velocity;
@@ -46,7 +45,6 @@ namespace UnityEngine
                 default: velocity += f; break;
             }
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
         public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) { AddForce(transform.rotation * f, mode); }
         public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeForce(new Vector3(x, y, z), mode); }
         // Rotation is about z only; the moment of inertia is taken as the mass.
@@ -61,9 +59,7 @@ namespace UnityEngine
                 default: angularVelocity += t; break;
             }
         }
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddTorque(new Vector3(x, y, z), mode); }
         public void AddRelativeTorque(Vector3 t, ForceMode mode = ForceMode.Force) { AddTorque(transform.rotation * t, mode); }
-        public void AddRelativeTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddRelativeTorque(new Vector3(x, y, z), mode); }
 
         /// <summary>Pushes away from the blast, falling off linearly to nothing at the radius.</summary>
         public void AddExplosionForce(float force, Vector3 position, float radius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
@@ -228,7 +224,6 @@ namespace UnityEngine
         internal static void Reset() { Array.Clear(ignored, 0, ignored.Length); contacts.Clear(); contactPairs.Clear(); }
 
         public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { ignored[a, b] = ignore; ignored[b, a] = ignore; }
-        public static bool GetIgnoreLayerCollision(int a, int b) { return ignored[a, b]; }
 
         static List<Collider> Colliders()
         {

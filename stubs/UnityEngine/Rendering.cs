@@ -27,7 +27,6 @@ namespace UnityEngine
     }
 
     public class Sprite : Object { }
-    public class Texture : Object { }
 
     /// <summary>Holds its material; reading material gives this renderer its own copy first, as Unity does.</summary>
     public class Renderer : Component
@@ -54,7 +53,6 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public enum LightType { Directional, Point, Spot }
     public class Light : Behaviour
     {
         public float intensity = 1f;

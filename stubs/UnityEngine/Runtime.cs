@@ -36,12 +36,10 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, A, D, E, Q, W, UpArrow, DownArrow, Space }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { None, A, D, E, Q, W, UpArrow, DownArrow }
     public struct Touch
     {
         public Vector2 position;
-        public TouchPhase phase;
     }
 
     /// <summary>Set by the host: the mouse position and button 0, the keys held.</summary>

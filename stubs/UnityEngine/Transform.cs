@@ -41,7 +41,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-        public Transform root { get { return parent_ == null ? this : parent_.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
@@ -61,18 +60,10 @@ namespace UnityEngine
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
         }
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value); }
-        }
         public Vector3 lossyScale
         {
             get { return parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale); }
         }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -95,14 +86,6 @@ namespace UnityEngine
             Quaternion q = Quaternion.Euler(euler);
             if (space == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
-        }
-        public void LookAt(Vector3 target)
-        {
-            Vector3 f = (target - position).normalized;
-            if (f.sqrMagnitude == 0) return;
-            Vector3 axis = Vector3.Cross(Vector3.forward, f);
-            float angle = Mathf.Atan2(axis.magnitude, Vector3.Dot(Vector3.forward, f)) * Mathf.Rad2Deg;
-            rotation = axis.sqrMagnitude < 1e-10f ? (angle > 90 ? Quaternion.Euler(0, 180, 0) : Quaternion.identity) : Quaternion.AngleAxis(angle, axis);
         }
     }
 }
