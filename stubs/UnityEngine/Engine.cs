@@ -270,13 +270,12 @@ namespace UnityEngine
         // ---- Scene loading ----
         static readonly Dictionary<int, Action> sceneBuilders = new Dictionary<int, Action>();
         static int? sceneToLoad;
-        public static int LoadedScene { get; private set; }
         public static void RegisterScene(int index, Action build) { sceneBuilders[index] = build; }
         internal static void RequestScene(int index) { sceneToLoad = index; }
         /// <summary>A fresh start of the player: no objects, time at zero and running, the engine's settings as new.</summary>
         public static void Restart()
         {
-            foreach (GameObject go in Objects()) if (go.transform.parent_ == null) DestroyNow(go);
+            ClearScene();
             destroyQueue.Clear(); timedDestroys.Clear(); Errors.Clear();
             sceneToLoad = null;
             Time.time = Time.unscaledTime = 0; Time.timeScale = 1;
@@ -288,11 +287,15 @@ namespace UnityEngine
 
         public static void LoadSceneNow(int index)
         {
+            ClearScene();
+            BuildScene(sceneBuilders[index]);
+        }
+
+        static void ClearScene()
+        {
             foreach (GameObject go in Objects()) if (go.transform.parent_ == null) DestroyNow(go);
             coroutines.Clear();
             toStart.Clear();
-            LoadedScene = index;
-            BuildScene(sceneBuilders[index]);
         }
 
         // ---- The frame ----
