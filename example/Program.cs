@@ -45,6 +45,7 @@ public static class Host
             case "click":
                 Button button = Find<Button>(rest) ?? Labelled(rest);
                 if (button == null) return "no active button " + rest;
+                if (!button.interactable) return "button " + rest + " is not interactable";
                 button.onClick.Invoke();
                 break;
             case "type":
@@ -94,9 +95,10 @@ public static class Host
         return null;
     }
 
+    // The topmost (last drawn) active match, as a press finds it.
     static T Find<T>(string name) where T : Component
     {
-        foreach (GameObject go in Engine.Objects())
+        foreach (GameObject go in Topmost())
             if (go.name == name && go.activeInHierarchy && go.GetComponent<T>() != null) return go.GetComponent<T>();
         return null;
     }
@@ -104,13 +106,20 @@ public static class Host
     // A button known by the label it shows, as a player knows the side menu's items.
     static Button Labelled(string label)
     {
-        foreach (GameObject go in Engine.Objects())
+        foreach (GameObject go in Topmost())
         {
             Button b = go.GetComponent<Button>();
             if (b == null || !go.activeInHierarchy) continue;
             foreach (Text t in go.GetComponentsInChildren<Text>()) if (t.text == label) return b;
         }
         return null;
+    }
+
+    static IEnumerable<GameObject> Topmost()
+    {
+        List<GameObject> all = Engine.Objects();
+        all.Reverse();
+        return all;
     }
 
     static GameObject Nth(string name, int n)

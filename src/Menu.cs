@@ -388,7 +388,7 @@ public class Menu : MonoBehaviour
 
     public void WaitingRoom()
     {
-        StartCoroutine(WaitForPlayer());
+        StartCoroutine("WaitForPlayer");
     }
 
     private IEnumerator WaitForPlayer()
@@ -463,7 +463,7 @@ public class Menu : MonoBehaviour
         {
             NetManager.CreateLobby("Default", "", 0, true);
         }
-        StartCoroutine(WaitForPlayer());
+        StartCoroutine("WaitForPlayer");
     }
 
     public void CreateLobby()
@@ -500,7 +500,7 @@ public class Menu : MonoBehaviour
         NetManager.CancelMatchmaking();
         iMenu = 5;
         aAnimate.SetInteger("iMenu", 5);
-        StopCoroutine(WaitForPlayer());
+        StopCoroutine("WaitForPlayer");
     }
 
     public void OpenWaiting()

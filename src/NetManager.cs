@@ -118,7 +118,6 @@ public class NetManager : NetworkManager
         isServer = true;
         StopMatchMaker();
         Host();
-        connections = new List<NetworkConnection>();
         online = false;
     }
 

@@ -104,4 +104,24 @@ public class MultiplayerTests
         Assert.True(NetManager.isServer && !NetManager.online);
         Assert.NotNull(SideMenuManager.MyPlayer);
     }
+
+    [Fact]
+    public void ACancelledLobbyStopsItsWaitAndTheHostKeepsItsOwnConnectionForASinglePlayerMatch()
+    {
+        Play.Start();
+        Play.Do("press 600 300", "wait 0.1", "release", "click Multiplayer", "click CreateLobby", "type LobbyName Rocks",
+            "click Create", "wait 2.5", "click CancelWaiting", "wait 3");
+        Assert.DoesNotContain("Player joined", Play.Show());
+        Play.Do("click CreateLobby", "type LobbyName Again", "click Create", "wait 1.5");
+        Assert.Contains("text WaitPlayerCount: 1/2", Play.Show());
+
+        // The lobby list and back, then a single-player match: a missile is chosen and launched.
+        Play.Do("click CancelWaiting", "click JoinLobby", "wait 1", "click JoinLobby", "click Multiplayer");
+        Play.StartSinglePlayer(true);
+        Play.Do("wait 12", "click Rocket", "wait 1", "click HelpButton", "click Missile", "wait 1", "click HelpButton");
+        Play.Do("tap BaseTouch " + Play.BaseTouchIndex(0), "wait 1.2", "click HelpButton");
+        GameObject rocket = TeamManager.Teams[0].Rockets.Last();
+        Play.Pull(rocket, 10, -300);
+        Assert.True(rocket.GetComponent<Forces>().bLeftTheNest);
+    }
 }
