@@ -764,7 +764,7 @@ public class SideMenuManager : NetworkBehaviour
 
             if (iSelectedCustomID != -1)
             {
-                ChangeMoney(RocketUpgradePrice[iSelectedRocketID][iSelectedCustomID]);
+                ChangeMoney(gRocketCustom[iSelectedCustomID].GetComponent<CustRocket>().fCost);
                 gRocketCustom[iSelectedCustomID].GetComponent<CustRocket>().UpdateText();
             }
 
@@ -773,6 +773,7 @@ public class SideMenuManager : NetworkBehaviour
         }
         iSelectedRocketID = -1;
         iSelectedCustomID = -1;
+        gLaunchButton.GetComponent<Button>().interactable = false;
     }
 
     //Activated when selecting a rocket button
@@ -860,9 +861,8 @@ public class SideMenuManager : NetworkBehaviour
 
             iSelectedCustomID = -1;
 
-            // A type-0 rocket cannot launch without an attachment once one is deselected. The
-            // other types keep the launch button as it was.
-            if (gRocketSelect[iSelectedRocketID].GetComponent<BaseRocket>().iType == 0)
+            // A rocket other than type 0 cannot launch without an attachment once one is deselected.
+            if (gRocketSelect[iSelectedRocketID].GetComponent<BaseRocket>().iType != 0)
             {
                 gLaunchButton.GetComponent<Button>().interactable = false;
             }

@@ -50,4 +50,23 @@ public class SideMenuTests
         Assert.Equal(new[] { true, true, false }, items.Select(r => r.GetComponent<Button>().interactable).ToArray());
         Assert.Equal(new Color(1f, 0.545f, 0.545f).r, items[2].cost.color.r);
     }
+
+    [Fact]
+    public void ACancelRefundsWhatWasChargedAndLaunchIsOffWhenNothingLaunchableIsChosen()
+    {
+        Play.Start();
+        Play.StartSinglePlayer(true);
+        Play.Do("wait 14", "click Rocket", "wait 1", "click HelpButton");
+        float before = SideMenuManager.fMoney;
+        Play.Do("click Lander", "click Money", "click CrossButton");
+        Assert.Equal(before, SideMenuManager.fMoney);
+        Play.Do("click Rocket", "click Lander", "click Base", "click CrossButton");
+        Assert.Equal(before, SideMenuManager.fMoney);
+
+        Button launch = Play.Find<Button>("Launch");
+        Play.Do("click Rocket", "click Missile", "click CrossButton", "click Rocket", "click Bomber");
+        Assert.False(launch.interactable);
+        Play.Do("click Bomb", "click Selected");
+        Assert.False(launch.interactable);
+    }
 }
