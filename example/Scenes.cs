@@ -10,7 +10,7 @@ using UnityEngine.Video;
 public static class Scenes
 {
     // Rockets collide with blocks but not with each other (the code ignores 0 with 0) nor, once blown up (15), with anything.
-    public const int SurfaceLayer = 13, RocketLayer = 0, TouchLayer = 10, BulletLayer = 12, UiLayer = 5;
+    public const int SurfaceLayer = 13, RocketLayer = 0, TouchLayer = 10, BulletLayer = 12, UiLayer = 5, IgnoreRaycastLayer = 2;
 
     public static void Register()
     {
@@ -181,8 +181,9 @@ public static class Scenes
             null,
             Drop("MoneyMaker", false, d => d.With<ParticleSystem>().With<MoneyMaker>()),
             Drop("TrackerTurret", true, d => d.With<Turret>(t => { t.gMunition = bullet; t.gTrackingMunition = trackingBullet; t.bTrack = true; })),
+            // On Unity's "Ignore Raycast" layer: its trigger meets rockets, and taps pass through it.
             Drop("ForceField", false, d => d.With<SphereCollider>(c => { c.radius = 8; c.isTrigger = true; }).With<ForceField>()
-                .With<Animator>(a => a.AddState("ForcefieldClose", "bOpen", false))),
+                .With<Animator>(a => a.AddState("ForcefieldClose", "bOpen", false)).layer = IgnoreRaycastLayer),
         };
         GameObject[] rockets = new GameObject[6];
         for (int i = 0; i < 6; i++) rockets[i] = Rocket(new[] { "Missile", "Bomber", "Lander" }[i % 3] + (i < 3 ? "" : "AI"), i % 3, i >= 3, explosion, cargo);

@@ -108,10 +108,8 @@ public class AITeam : MonoBehaviour
                 else
                 {
                     fMoney -= SideMenuManager.RocketPrice[2] + SideMenuManager.RocketUpgradePrice[2][0];
-                    // The lander is aimed at TopBlocks[0] whatever the loop below finds.
-                    RocketCreate(2, TempBaseID, Generate.surfaceManager.surfaces[iSurfaceLoc[0]].surfaceGen.TopBlocks[0], 1);
-                    // This field ends as the last non-null top block, or null when every entry is
-                    // null.
+                    // The lander is aimed at the last top block that still exists, or at null when
+                    // every entry is null.
                     target = null;
                     for (int i = 0; i < Generate.surfaceManager.surfaces[iSurfaceLoc[0]].surfaceGen.TopBlocks.Count; i++)
                     {
@@ -120,6 +118,7 @@ public class AITeam : MonoBehaviour
                             target = Generate.surfaceManager.surfaces[iSurfaceLoc[0]].surfaceGen.TopBlocks[i];
                         }
                     }
+                    RocketCreate(2, TempBaseID, target, 1);
                 }
             }
             yield return new WaitForSeconds(20);

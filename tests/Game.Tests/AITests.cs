@@ -20,7 +20,10 @@ public class AITests
         Team ai = TeamManager.Teams[1];
         Assert.Equal(1500f, ai.fMoney);
 
-        // A lander first, while a surface is free and the money lasts; it founds a base.
+        // A lander first, while a surface is free and the money lasts; it founds a base. It flies to a
+        // top block that is there, though a free surface's first one is gone.
+        Assert.True(Play.WaitFor(() => ai.Bases != null && ai.Bases.Count == 1, 20));
+        foreach (var surface in Generate.surfaceManager.surfaces.Where(s => !s.occupied)) Object.Destroy(surface.surfaceGen.TopBlocks[0]);
         Assert.True(Play.WaitFor(() => Named("LanderAI(Clone)") != null, 25));
         GameObject lander = Named("LanderAI(Clone)");
         Assert.Equal(500f, ai.fMoney);

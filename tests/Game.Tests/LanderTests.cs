@@ -62,10 +62,14 @@ public class LanderTests
         Launch("Force field", 150, -20);
         Assert.True(Play.WaitFor(() => GameObject.Find("ForceField(Clone)") != null, 12));
         GameObject field = GameObject.Find("ForceField(Clone)");
-        MissileDetection entering = EnemyMissile(field.transform.position + new Vector3(-12, 0, 0));
-        entering.GetComponent<Rigidbody>().velocity = new Vector3(20, 0, 0);
-        entering.GetComponent<Forces>().bLeftTheNest = true;
-        Assert.True(Play.WaitFor(() => entering.bBlowUp, 2));
+        // It flies level over the field, through its reach, where it would meet nothing else.
+        Vector3 up = field.transform.position.normalized, along = new Vector3(-up.y, up.x, 0);
+        MissileDetection entering = EnemyMissile(field.transform.position + up * 4 - along * 12);
+        Play.Do("wait 0.1");
+        entering.GetComponent<Rigidbody>().WakeUp();
+        entering.GetComponent<Rigidbody>().velocity = along * 20;
+        Assert.True(Play.WaitFor(() => entering.bBlowUp, 0.6f));
+        Assert.True(Vector3.Distance(entering.transform.position, field.transform.position) < 8);
         Play.Do("wait 60");
         Assert.True(field == null, "the force field closed and went");
     }
