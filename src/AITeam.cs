@@ -107,7 +107,7 @@ public class AITeam : MonoBehaviour
                 } 
                 else
                 {
-                    fMoney -= SideMenuManager.RocketPrice[2] + SideMenuManager.RocketUpgradePrice[2][0];
+                    fMoney -= SideMenuManager.RocketPrice[2] + SideMenuManager.RocketUpgradePrice[2][1];
                     // The lander is aimed at the last top block that still exists, or at null when
                     // every entry is null.
                     target = null;
@@ -143,8 +143,7 @@ public class AITeam : MonoBehaviour
                 {
                     for (int z = 0; z < TeamManager.Teams[i].Turrets.Count; z++)
                     {
-                        // The distance is the plain difference with no 360 wrap: 350 and 10 give
-                        // 340.
+                        // The distance wraps at 360: 350 and 10 give 20.
                         if(MaintainAngleBounds(fAngle, -TeamManager.Teams[i].Turrets[z].Angle) < fShortestDistance)
                         {
                             fShortestDistance = MaintainAngleBounds(fAngle, -TeamManager.Teams[i].Turrets[z].Angle);
@@ -294,14 +293,15 @@ public class AITeam : MonoBehaviour
         return value + value2;
     }
     /// <summary>
-    /// Absolute value of a + b: (30, -50) gives 20.
+    /// Distance between a and -b around the circle, at most 180: (30, -50) gives 20, (350, -10)
+    /// gives 20.
     /// </summary>
     float MaintainAngleBounds(float a, float b = 0)
     {
         a += b;
         if (a < 0)
-            return a * -1;
-        return a;
+            a *= -1;
+        return a > 180 ? 360 - a : a;
     }
 
     /// <summary>

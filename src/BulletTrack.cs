@@ -33,9 +33,8 @@ public class BulletTrack : NetworkBehaviour
 		// Stops early when the target is destroyed.
 		while (countdown > 0f && Target != null)
 		{
-			// The step uses Time.deltaTime while waiting 0.04 seconds, so its speed depends on the
-			// frame rate.
-			base.transform.Translate((Target.transform.position - base.transform.position).normalized * (fSpeed * Time.deltaTime));
+			// Each step covers the 0.04 seconds it waits, so the bullet flies at fSpeed.
+			base.transform.Translate((Target.transform.position - base.transform.position).normalized * (fSpeed * 0.04f));
 			countdown -= 0.04f;
 			yield return new WaitForSeconds(0.04f);
 		}

@@ -105,10 +105,10 @@ public class CameraManager : MonoBehaviour {
 		set {
 			if(!bHomeViewSub && value) {
 				bHomeViewSub = value;
-				StartCoroutine(HomeView());
+				StartCoroutine("HomeView");
 			} else if(bHomeViewSub && !value) {
 				bHomeViewSub = value;
-				StopCoroutine(HomeView());
+				StopCoroutine("HomeView");
 			}
 		}
 	}

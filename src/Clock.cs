@@ -46,6 +46,8 @@ public class Clock : MonoBehaviour {
                                 } catch { }
                             }
                             bBaseCallback.RemoveAt(i);
+                            // The next waiter has moved into index i, so it is counted this tick too.
+                            i--;
                         }
                     }
                 }

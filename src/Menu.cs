@@ -78,9 +78,6 @@ public class Menu : MonoBehaviour
             Application.targetFrameRate = 30;
         else
             Application.targetFrameRate = 60;
-        // Writes 10 to the "pLevel" pref before it is read below, so the saved level is never 0 at
-        // this point and the first-run branch is not taken.
-        Level = 10;
 
         aAnimate.SetInteger("iMenu", 1);
         iMenu = 1;

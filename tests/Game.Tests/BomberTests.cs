@@ -24,7 +24,7 @@ public class BomberTests
     [Fact]
     public void EachCargoDoesItsWorkWhereTheBomberLetsGo()
     {
-        Play.ReadyToLaunch();
+        Play.ReadyToLaunch(4);
         Play.Do("click CrossButton");
         Play.QuietAI();
 

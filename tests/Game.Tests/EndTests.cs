@@ -16,19 +16,22 @@ public class EndTests
     public void LosingTheLastBaseEndsTheMatchAndTheEndTextRestarts()
     {
         string prefs = Play.Start();
+        Assert.Contains("text XPLevel: Level 1", Play.Show());
+        Assert.Contains("text XPWins: 1 win till Level 2", Play.Show());
         Play.StartSinglePlayer(true);
         Play.Do("wait 12");
         DestroyBase(1);
         Play.Do("wait 0.5");
         Assert.Contains("text EndText: You win", Play.Show());
         Assert.True(Play.Find<Animator>("MenuAnimator").GetCurrentAnimatorStateInfo(0).IsName("EndTextVisible"));
-        Assert.Equal(11, PlayerPrefs.GetInt("pLevel"));
-        Assert.Equal(11, PlayerPrefs.GetInt("pGamesToLevelUp"));
+        Assert.Equal(2, PlayerPrefs.GetInt("pLevel"));
+        Assert.Equal(2, PlayerPrefs.GetInt("pGamesToLevelUp"));
         Assert.Equal(1001000f, SideMenuManager.fMoney);
 
         Play.Do("click EndText", "wait 0.2");
         Assert.Equal(1, Play.Menu);
-        Assert.Contains("text XPWins: 11 wins till Level 11", Play.Show());
+        Assert.Contains("text XPLevel: Level 2", Play.Show());
+        Assert.Contains("text XPWins: 2 wins till Level 3", Play.Show());
         Assert.Empty(GameObject.FindGameObjectsWithTag("Missile"));
 
         // The next win needs one fewer; a loss reads "Game over" and counts nothing.
@@ -37,6 +40,6 @@ public class EndTests
         DestroyBase(0);
         Play.Do("wait 0.5");
         Assert.Contains("text EndText: Game over", Play.Show());
-        Assert.Equal(11, PlayerPrefs.GetInt("pGamesToLevelUp"));
+        Assert.Equal(2, PlayerPrefs.GetInt("pGamesToLevelUp"));
     }
 }

@@ -28,7 +28,7 @@ public class LanderTests
     [Fact]
     public void CargoIsDroppedOnAFreeSurfaceAndDoesItsWork()
     {
-        Play.ReadyToLaunch();
+        Play.ReadyToLaunch(3);
         Play.Do("click CrossButton");
         Play.QuietAI();
 
@@ -41,6 +41,12 @@ public class LanderTests
         Assert.Same(TeamManager.Teams[0].TeamMaterial, turret.TurretObj.GetComponentInChildren<Renderer>().material);
         // Its tracking bullets bring down an enemy rocket in range.
         MissileDetection enemy = EnemyMissile(turret.TurretObj.transform.position + new Vector3(-15, 5, 0));
+        // They fly at 40 units a second.
+        BulletTrack shot = null;
+        Assert.True(Play.WaitFor(() => (shot = Engine.Objects().Select(go => go.GetComponent<BulletTrack>()).FirstOrDefault(b => b != null && b.isOnWay)) != null, 3));
+        Vector3 at = shot.transform.position;
+        Play.Do("wait 0.16");
+        Assert.Equal(40 * 0.16f, Vector3.Distance(at, shot.transform.position), 1);
         Assert.True(Play.WaitFor(() => enemy.bBlowUp, 6));
 
         Play.Do("wait 3");

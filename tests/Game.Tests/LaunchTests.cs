@@ -45,5 +45,13 @@ public class LaunchTests
         Play.Do("click CrossButton", "wait 9");
         Assert.True(TeamManager.Teams[0].Bases[0].bReady);
         Assert.True(TeamManager.Teams[0].Bases[0].BaseObj.GetComponent<BaseSync>().ready);
+
+        // Two bases whose waits run out on the same tick are both ready then.
+        Play.QuietAI();
+        Play.Do("wait 10");
+        Base[] both = { TeamManager.Teams[0].Bases[0], TeamManager.Teams[1].Bases[0] };
+        foreach (Base b in both) b.ReadyUp(10);
+        Play.Do("wait 10.2");
+        Assert.All(both, b => Assert.True(b.bReady));
     }
 }

@@ -11,11 +11,13 @@ using Xunit;
 /// <summary>Starts the example's game with its own PlayerPrefs folder and plays typed commands on it.</summary>
 public static class Play
 {
-    public static string Start(string prefs = null)
+    /// <summary>A level above 0 is the player's saved progress, as earlier wins leave it.</summary>
+    public static string Start(string prefs = null, int level = 0)
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
         Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", prefs);
+        if (level > 0) PlayerPrefs.SetInt("pLevel", level);
         // A new process: the game's static fields, none of which has an initial value of its own, back at their defaults.
         foreach (Type t in typeof(Menu).Assembly.GetTypes())
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
@@ -60,9 +62,9 @@ public static class Play
     public static Vector3 Screen(GameObject go) { return Camera.main.WorldToScreenPoint(go.transform.position); }
 
     /// <summary>Starts a match with both bases down and the launch's help already read.</summary>
-    public static void ReadyToLaunch()
+    public static void ReadyToLaunch(int level = 0)
     {
-        Start();
+        Start(level: level);
         StartSinglePlayer(true);
         Do("wait 12", "click Rocket", "wait 1", "click HelpButton", "click Missile", "wait 1", "click HelpButton");
     }

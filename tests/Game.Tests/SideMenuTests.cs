@@ -11,7 +11,7 @@ public class SideMenuTests
     [Fact]
     public void ItemsAreChargedAndRefundedAndTheUnaffordableGreyed()
     {
-        Play.Start();
+        Play.Start(level: 3);
         Play.StartSinglePlayer(true);
         Play.Do("wait 14", "click Rocket", "wait 1", "click HelpButton");
         Assert.Equal(2, SideMenuManager.iSideMenuLayer);
