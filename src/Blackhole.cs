@@ -59,8 +59,8 @@ public class Blackhole : NetworkBehaviour
 				}
 			}
 		}
-		// With iTeam at -1 the money is not paid to anyone.
-		if (iTeam != -1)
+		// With iTeam at -1, or a team without a connection, the money is not paid to anyone.
+		if (iTeam != -1 && iTeam < NetManager.connections.Count)
 		{
 			TargetChangeMoney(NetManager.connections[iTeam], money);
 		}

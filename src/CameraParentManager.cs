@@ -54,8 +54,7 @@ public class CameraParentManager : MonoBehaviour
 					}
 					else
 					{
-						// Snaps to the target instead of overshooting, one degree short of the
-						// exact angle.
+						// Snaps to one degree past the exact target angle rather than stepping on.
 						base.transform.eulerAngles = new Vector3(0f, 0f, 360f - fAngle - 1f);
 					}
 				}
@@ -194,15 +193,15 @@ public class CameraParentManager : MonoBehaviour
 		}
 		if (Target.x > ReferencePoint.x && Target.y < ReferencePoint.y)
 		{
-			return Mathf.Atan((0f - Target.y - ReferencePoint.y) / (Target.x - ReferencePoint.y)) / (Mathf.PI * 2f) * 360f + 90f;
+			return Mathf.Atan((ReferencePoint.y - Target.y) / (Target.x - ReferencePoint.x)) / (Mathf.PI * 2f) * 360f + 90f;
 		}
 		if (Target.x < ReferencePoint.x && Target.y < ReferencePoint.y)
 		{
-			return Mathf.Atan((0f - Target.x - ReferencePoint.x) / (0f - Target.y - ReferencePoint.y)) / (Mathf.PI * 2f) * 360f + 180f;
+			return Mathf.Atan((ReferencePoint.x - Target.x) / (ReferencePoint.y - Target.y)) / (Mathf.PI * 2f) * 360f + 180f;
 		}
 		if (Target.x < ReferencePoint.x && Target.y > ReferencePoint.y)
 		{
-			return Mathf.Atan((Target.y - ReferencePoint.y) / (0f - Target.x - ReferencePoint.x)) / (Mathf.PI * 2f) * 360f + 270f;
+			return Mathf.Atan((Target.y - ReferencePoint.y) / (ReferencePoint.x - Target.x)) / (Mathf.PI * 2f) * 360f + 270f;
 		}
 		// Reached only when a coordinate equals the reference point's coordinate.
 		return 0f;

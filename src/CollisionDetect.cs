@@ -121,6 +121,8 @@ public class CollisionDetect : NetworkBehaviour
 
 	public void OnHealthChange(float health)
 	{
+		// A hook replaces the synced assignment on clients, so it keeps the new value itself.
+		fCurrentHealth = health;
 		// At or below a quarter of health the piece breaks loose. With fHealth 100 that is 25.
 		if(health <= fHealth/4 && health > 0)
 		{

@@ -18,9 +18,11 @@ public class FadeIn : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		float dist = fZ;
+		// Slides from fZ down to the start Z, a step a frame, keeping where it got to in fZ.
 		if(dist - fSpeed*Time.deltaTime> initialPosition.z)
 		{
-			dist += fSpeed*Time.deltaTime;
+			dist -= fSpeed*Time.deltaTime;
+			fZ = dist;
 			this.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, dist);
 			Debug.Log("hi");
 		}

@@ -20,7 +20,7 @@ public class ForceController : NetworkBehaviour {
 	void Start () {
 		rb = GetComponent<Rigidbody>();
 		// serverCall false so starting up does not send a toggle to the player object.
-		ThrustParticlesOn (false, true);
+		ThrustParticlesOn (false, false);
 	}
 
 	public void TakeOff(float thrust)

@@ -135,9 +135,9 @@ public class GA {
 
 	/// <summary>
 	/// Takes the first selection / ga.Count bodies from each GA and fills the pool up to
-	/// maxCandidates with bodies that have no net. Crossover then overwrites those from index
-	/// selection on. The first GA's pool is replaced, so it changes too. Example: selection 6
-	/// across 3 GAs takes 2 from each.
+	/// maxCandidates with bodies that have no net. Crossover then overwrites those, breeding them
+	/// from the merged bodies. The first GA's pool is replaced, so it changes too. Example:
+	/// selection 6 across 3 GAs takes 2 from each.
 	/// </summary>
 	public static List<Body> mergeGA(List<GA> ga, int selection, int maxCandidates) {
 		int percent = 0;
@@ -152,15 +152,16 @@ public class GA {
 		}
 
 		if (pool.Count > 0) {
+			int merged = pool.Count;
 			while (pool.Count < maxCandidates) {
-				// These bodies have a null Net, which is only sound if crossover replaces all of
-				// them. That holds when the merged count equals selection.
+				// These bodies have a null Net until crossover replaces them: the merged bodies
+				// alone are the parents, so every filler is bred.
 				pool.Add(new Body(null,pool[0].getTarget()));
 			}
 
 			GA cross = ga [0];
 			cross.setPool(pool);
-			cross.selection = selection;
+			cross.selection = merged;
 			cross.crossover ();
 
 			return cross.pool;

@@ -546,9 +546,9 @@ public class Generate : NetworkBehaviour
                 }
             }
         }
-        else
+        else if (BasePosition != null)
         {
-            // BaseFinder can return null; this branch indexes it without a check.
+            // A base no team holds any more has no bar to update.
             Vector3 tempvec = TeamManager.Teams[BasePosition[0]].Bases[BasePosition[1]].HealthBar.transform.localScale;
             // The bar's x scale shrinks with the ratio, and the colour goes from green at full
             // health to red as the ratio drops.

@@ -397,6 +397,9 @@ public class Menu : MonoBehaviour
         {
             yield return new WaitForSeconds(1.0f);
         }
+        // Left before any team manager came, there is nothing to wait for.
+        if (TeamManager == null)
+            yield break;
         int dots = 0;
         // Animates one to three dots each second until the game is ready or the player leaves the
         // waiting panel.

@@ -114,11 +114,12 @@ public class Satellite : NetworkBehaviour
 			}
 			
 			// Money is paid once, after firing ends, and only to the owning team's connection. A
-			// no-team satellite's earnings are dropped.
+			// no-team satellite's earnings, or those of a team without a connection, are dropped.
 			if(!this.gameObject.GetComponent<MissileDetection>().bNoTeam)
 			{
 				Team parentTeam = this.gameObject.GetComponent<MissileDetection>().ParentTeam;
-				this.TargetChangeMoney(NetManager.connections[parentTeam.TeamID], money);
+				if(parentTeam.TeamID < NetManager.connections.Count)
+					this.TargetChangeMoney(NetManager.connections[parentTeam.TeamID], money);
 				money = 0;
 			}
 			

@@ -19,17 +19,22 @@ public class StickyJoint : MonoBehaviour
             bRigidized = true;
 
             //creates a joint and sets connector and break force - enabling preprocess is set to false as it causes a lot of weird behaviour with the ships from testing//
-            gameObject.AddComponent<FixedJoint>();
+            // The new joints are set up, not joints either object already carries.
+            FixedJoint joint = gameObject.AddComponent<FixedJoint>();
             // If the other object has no Rigidbody, connectedBody becomes null. The joint then
             // fixes this body in world space.
-            gameObject.GetComponent<FixedJoint>().connectedBody = col.gameObject.GetComponent<Rigidbody>();
-            gameObject.GetComponent<FixedJoint>().enablePreprocessing = false;
-            gameObject.GetComponent<FixedJoint>().breakForce = fBreakForce;
+            joint.connectedBody = col.gameObject.GetComponent<Rigidbody>();
+            joint.enablePreprocessing = false;
+            joint.breakForce = fBreakForce;
             // The reverse joint means either side can break its joint separately at fBreakForce.
-            col.gameObject.AddComponent<FixedJoint>();
-            col.gameObject.GetComponent<FixedJoint>().connectedBody = gameObject.GetComponent<Rigidbody>();
-            col.gameObject.GetComponent<FixedJoint>().enablePreprocessing = false;
-            col.gameObject.GetComponent<FixedJoint>().breakForce = fBreakForce;
+            // Static scenery gets none, as a joint would give it a Rigidbody of its own.
+            if (col.gameObject.GetComponent<Rigidbody>() != null)
+            {
+                joint = col.gameObject.AddComponent<FixedJoint>();
+                joint.connectedBody = gameObject.GetComponent<Rigidbody>();
+                joint.enablePreprocessing = false;
+                joint.breakForce = fBreakForce;
+            }
         }
     }
 }

@@ -206,7 +206,7 @@ public class SurfaceGenerate : NetworkBehaviour
                 // the right half. Inner columns get a front and a back block.
                 if (x == i || x == (Mathf.Floor(MaxLength / fBlockLength) - i))
                 {
-                    if (x < (MaxLength / fBlockLength / 2))
+                    if (x <= (MaxLength / fBlockLength / 2))
                     {
                         fZflux = ZFlux();
                         SurfaceBlocks.Add(Instantiate(gBlock, new Vector3((x * fBlockLength * 2) + fXoffset, z * (fBlockHeight * 2) + fYoffset, fZflux), Quaternion.Euler(90, 270, 0)));
@@ -248,10 +248,9 @@ public class SurfaceGenerate : NetworkBehaviour
         } //z
 
         //buildings spawn on top of generated terrain
-        if (bBackdrop)
+        if (bBackdrop && TopBlocks.Count > 0)
         {
-            // Picks the middle top block for the backdrop. With no top blocks the index becomes 0
-            // and the lookup throws.
+            // Picks the middle top block for the backdrop; with no top blocks there is none.
             int TopBlockMiddle = Mathf.RoundToInt((TopBlocks.Count - 1) / 2);
 
             if (TopBlockMiddle > TopBlocks.Count || TopBlockMiddle < 0)

@@ -159,13 +159,13 @@ public class TeamManager : NetworkBehaviour {
 									// BinarySearch assumes the team's surface ID list is sorted
 									// ascending.
 									int index = teamSurfaces [k].BinarySearch (teamSurfaces [i] [h]);
-									if (index > 0) {
+									if (index >= 0) {
 										try {
 											teamSurfaces [k].RemoveAt (index);
-											// Removing at h while looping forward shifts later
-											// items down, so the item after a removal is not
-											// checked in that pass.
+											// Removing at h shifts later items down, so h steps
+											// back to check the item that moved into it.
 											teamSurfaces [i].RemoveAt (h);
+											h--;
 										} catch {
 											Debug.Log (index);
 										}
@@ -212,7 +212,7 @@ public class TeamManager : NetworkBehaviour {
 		// Alpha's bar is trimmed from its right edge and Beta's from its left, so the two meet at
 		// the split point.
 		rAlphaBar.offsetMax = new Vector2(-rLength, rAlphaBar.offsetMax.y);
-		rBetaBar.offsetMin = new Vector2 (lLength, rAlphaBar.offsetMin.y);
+		rBetaBar.offsetMin = new Vector2 (lLength, rBetaBar.offsetMin.y);
 	}
 
 	/// <summary>

@@ -15,8 +15,8 @@ public class TimeToDie : MonoBehaviour
         fCountDown -= Time.deltaTime;
         if (fCountDown <= 0)
         {
-            // The check looks at world scale but subtracts from local scale.
-            if (transform.lossyScale.x - fShrinkSpeed * Time.deltaTime > 0)//shrink for as long as it hasnt reached 0//
+            // The check looks at the local scale it subtracts from.
+            if (transform.localScale.x - fShrinkSpeed * Time.deltaTime > 0)//shrink for as long as it hasnt reached 0//
             {
                 transform.localScale = new Vector3(transform.localScale.x - fShrinkSpeed * Time.deltaTime, transform.localScale.y - fShrinkSpeed * Time.deltaTime, transform.localScale.z - fShrinkSpeed * Time.deltaTime);
             }

@@ -61,5 +61,15 @@ public class BomberTests
         Play.Do("wait 4");
         LaunchBomber("Cluster", false);
         Assert.Equal(2, Engine.Objects().Count(go => go.name == "Bomb(Clone)"));
+
+        // The AI team's satellite and blackhole, though that team has no connection to pay, end too.
+        foreach (int load in new[] { 4, 2 })
+        {
+            Camera.main.GetComponent<AITeam>().RocketCreate(1, 0, TeamManager.Teams[0].Bases[0].BaseObj, load);
+            BomberTrigger aiBomber = Named("BomberAI(Clone)").GetComponent<BomberTrigger>();
+            Assert.True(Play.WaitFor(() => aiBomber.bReleased, 80), "released");
+            GameObject dropped = aiBomber.gBomb;
+            Assert.True(Play.WaitFor(() => dropped == null, 8), "the AI's " + dropped.name + " ended");
+        }
     }
 }

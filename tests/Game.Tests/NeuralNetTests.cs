@@ -56,6 +56,8 @@ public class NeuralNetTests
         List<float> output = Run(net, Inputs);
         Assert.Equal(output, Run(again, Inputs));
         Assert.All(output, o => Assert.InRange(o, -1f, 1f));
+        // Far past its range a HyperTan neuron gives its limits, never NaN.
+        Assert.Equal(new[] { -1f, 1f }, new[] { new HyperTan().Calc(-30), new HyperTan().Calc(30) });
     }
 
     [Fact]
@@ -99,6 +101,9 @@ public class NeuralNetTests
         Assert.NotNull(merged[4].Net);
         Assert.NotNull(merged[5].Net);
         Assert.Null(GA.mergeGA(new List<GA> { a, b }, 1, 6));
+        // A selection that does not split evenly breeds every filler from the bodies merged.
+        merged = GA.mergeGA(new List<GA> { NewGA(4, 2, 0f), NewGA(4, 2, 0f), NewGA(4, 2, 0f) }, 4, 6);
+        Assert.All(merged, m => Assert.NotNull(m.Net));
     }
 
     [Fact]

@@ -43,6 +43,12 @@ public class SinglePlayerTests
         RectTransform beta = GameObject.FindGameObjectWithTag("OwnershipBarBeta").GetComponent<RectTransform>();
         Assert.True(alpha.offsetMax.x < 0 && beta.offsetMin.x > 0);
         Assert.Equal(400f, beta.offsetMin.x - alpha.offsetMax.x, 2);
+        // A Beta base founded where Alpha's stands contests every surface block near both: none is left Alpha's.
+        GameObject alphaBase = TeamManager.Teams[0].Bases[0].BaseObj;
+        GameObject[] made = Camera.main.GetComponentInChildren<TeamManager>().AddBase(0, 1, alphaBase.transform.position, 0);
+        made[0].transform.position = alphaBase.transform.position;
+        TeamManager.Teams[1].AddBase(made[0], 0);
+        Assert.Equal(-400f, alpha.offsetMax.x, 2);
 
         // A dismissed pop-up never shows again.
         Play.Start(prefs);
