@@ -37,10 +37,11 @@ public class HyperTan : ActivationFunction
     {
         // Powers of 110 replace e, so for the same a this saturates faster than CalcF. When the
         // power overflows, the limit -1 is returned instead of dividing infinities.
-        if (float.IsInfinity((float)Math.Pow(110, -a * x)))
+        double res = Math.Pow(110, -a * x);
+        if (float.IsInfinity((float)res))
         {
             return -1;
         }
-        return (float)(1.0f - Math.Pow(110, -a * x)) / (1.0f + (float)Math.Pow(110, -a * x));
+        return (float)(1.0f - res) / (1.0f + (float)res);
     }
 }
