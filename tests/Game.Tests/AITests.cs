@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J9: every 20 s the AI launches what it can pay for from a ready base, flown by its neural net.
+// Every 20 s the AI launches what it can pay for from a ready base, flown by its neural net.
 public class AITests
 {
     static GameObject Named(string name) { return Engine.Objects().FirstOrDefault(go => go.name == name); }

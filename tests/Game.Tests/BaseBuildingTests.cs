@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J10: the remove brush takes surface blocks near an own base, the add brush puts them back into empty space there.
+// The remove brush takes surface blocks near an own base, the add brush puts them back into empty space there.
 public class BaseBuildingTests
 {
     static void Brush(Vector3 world)

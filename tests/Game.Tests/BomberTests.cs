@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J7: a bomber releases its cargo at the peak of its flight.
+// A bomber releases its cargo at the peak of its flight.
 public class BomberTests
 {
     static GameObject Named(string name) { return Engine.Objects().FirstOrDefault(go => go.name == name); }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1: boot and menus.
+// Boot and menus.
 public class BootTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J11: a team without bases ends the match; a win counts toward the next level; the end text restarts.
+// A team without bases ends the match; a win counts toward the next level; the end text restarts.
 public class EndTests
 {
     // What a missile's blast does to a base it empties of health.

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J6: explosions damage blocks and bases, pay the launching team and remove what has no health left.
+// Explosions damage blocks and bases, pay the launching team and remove what has no health left.
 public class ExplosionTests
 {
     // A missile pulled to the right and a little down flies round the planet's left side onto the enemy base below.

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
 
-// J8: a lander drops its cargo on a free surface, or shrinks away where there is no suitable land.
+// A lander drops its cargo on a free surface, or shrinks away where there is no suitable land.
 public class LanderTests
 {
     static GameObject Launch(string cargo, float dx, float dy, bool first = false)

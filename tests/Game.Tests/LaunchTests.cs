@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J5: launching from an own ready base by pulling the rocket back and letting go.
+// Launching from an own ready base by pulling the rocket back and letting go.
 public class LaunchTests
 {
     [Fact]

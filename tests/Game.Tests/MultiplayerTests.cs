@@ -6,7 +6,7 @@ using UnityEngine.Networking.Match;
 using UnityEngine.UI;
 using Xunit;
 
-// J12: lobbies are created, listed and joined; the waiting room starts the match; a drop ends it.
+// Lobbies are created, listed and joined; the waiting room starts the match; a drop ends it.
 public class MultiplayerTests
 {
     // Another player's matchmaking, through the stand-in of the service.

@@ -3,7 +3,7 @@ using System.IO;
 using System.Reflection;
 using Xunit;
 
-// J13: nets compute; pools select, cross over, mutate and merge; pools and nets go to files and back.
+// Nets compute; pools select, cross over, mutate and merge; pools and nets go to files and back.
 public class NeuralNetTests
 {
     static readonly int[] Hidden = { 5, 5 };

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J2: the graphics preset and dynamic lights are applied, saved and restored at the next start.
+// The graphics preset and dynamic lights are applied, saved and restored at the next start.
 public class SettingsTests
 {
     static float[] Intensities()

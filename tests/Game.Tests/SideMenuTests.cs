@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J4: the side menu charges and refunds, greys what cannot be paid for, stacks notifications and rolls the money.
+// The side menu charges and refunds, greys what cannot be paid for, stacks notifications and rolls the money.
 public class SideMenuTests
 {
     static int Count(string name) { return Engine.Objects().Count(go => go.name == name); }

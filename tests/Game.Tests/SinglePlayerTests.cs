@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J3: the single-player start.
+// The single-player start.
 public class SinglePlayerTests
 {
     [Fact]
