@@ -213,7 +213,7 @@ public class AITeam : MonoBehaviour
     {
         // Spawns at the launching base. Each rocket gets its own Body built from the same net
         // string.
-        GameObject Missile = Instantiate(gRocket[Rocket], TeamManager.Teams[iTeam].Bases[BaseID].BaseObj.transform.position, Quaternion.identity) as GameObject;
+        GameObject Missile = Instantiate(gRocket[Rocket], TeamManager.Teams[iTeam].Bases[BaseID].BaseObj.transform.position, Quaternion.identity);
         Missile.transform.eulerAngles = new Vector3(630 - TeamManager.Teams[iTeam].Bases[BaseID].BaseAngle, 90, 0);
         Body b = new Body(GA.readLine(net, 7, 2, new int[] { 5, 5 }, new Linear(), new ActivationFunction[] { new HyperTan(), new Linear() }, new HyperTan()), Missile);
         b.Net.activateBias();

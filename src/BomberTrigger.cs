@@ -31,7 +31,7 @@ public class BomberTrigger : NetworkBehaviour {
 			}
 			// Spawned 5 units along the rocket's negative local x, then forced to z = -3 to sit in
 			// the play plane.
-			GameObject tempObj = (GameObject)Instantiate (gBomb, transform.position + transform.TransformDirection(-5f, 0f, 0f), Quaternion.identity);
+			GameObject tempObj = Instantiate (gBomb, transform.position + transform.TransformDirection(-5f, 0f, 0f), Quaternion.identity);
 			// The bomb's z rotation is copied from the rocket's x euler angle.
 			tempObj.transform.eulerAngles = new Vector3 (0f, 0f, transform.eulerAngles.x);
 			tempObj.transform.position = new Vector3 (tempObj.transform.position.x, tempObj.transform.position.y, -3f);
@@ -71,7 +71,7 @@ public class BomberTrigger : NetworkBehaviour {
 		{	
 			bReleased = true;
 
-			GameObject tempObj = (GameObject)Instantiate (gBomb, transform.position + transform.TransformDirection (-5f, 0f, 0f), Quaternion.identity);
+			GameObject tempObj = Instantiate (gBomb, transform.position + transform.TransformDirection (-5f, 0f, 0f), Quaternion.identity);
 			tempObj.transform.eulerAngles = new Vector3 (0f, 0f, transform.eulerAngles.x);
 			tempObj.transform.position = new Vector3 (tempObj.transform.position.x, tempObj.transform.position.y, -3f);
 			GetComponent<MissileDetection>().gBomberParent = tempObj;

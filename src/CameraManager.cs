@@ -230,7 +230,7 @@ public class CameraManager : MonoBehaviour {
 		float Force = 0;
 		float Angle = 0;
 		Quaternion orgRot = gHit.transform.rotation;
-		GameObject pullassist = Instantiate (gPullAssist, vTempHit, Quaternion.identity) as GameObject;
+		GameObject pullassist = Instantiate (gPullAssist, vTempHit, Quaternion.identity);
 		SpriteRenderer lr = pullassist.GetComponentInChildren (typeof(SpriteRenderer)) as SpriteRenderer;
 		pullassist.transform.GetChild (0).transform.localScale = new Vector3(0,0,0);
 
@@ -381,7 +381,7 @@ public class CameraManager : MonoBehaviour {
 			if(bDoomsday) {
 				if(meteor == null){
 					temppos = RandomOutsidePos ();
-					meteor = Instantiate (gMeteor, temppos, Quaternion.identity) as GameObject;
+					meteor = Instantiate (gMeteor, temppos, Quaternion.identity);
 					meteor.GetComponent<MissileDetection> ().bNoTeam = true;
 					meteor.GetComponent<Forces> ().bLeftTheNest = true;
 					temppos = temppos.normalized * -100;

@@ -65,7 +65,7 @@ public class ForceController : NetworkBehaviour {
 		// A rocket with a Stabilizer uses it; only rockets without one start the bomber trigger.
 		if (gameObject.GetComponent<Stabilizer> () != null)
 			gameObject.GetComponent<Stabilizer> ().StartStabilize ();
-		else if ((bool)gameObject.GetComponent<BomberTrigger>())
+		else if (gameObject.GetComponent<BomberTrigger>())
 			SideMenuManager.MyPlayer.StartBomberTrigger(gameObject);
 	}
 

@@ -45,15 +45,15 @@ public class Generate : NetworkBehaviour
 
 
     public override void OnStartServer(){
-        gTeamManager = (GameObject)Instantiate(PrefabTeamMananger, PrefabTeamMananger.transform.position, Quaternion.identity);
+        gTeamManager = Instantiate(PrefabTeamMananger, PrefabTeamMananger.transform.position, Quaternion.identity);
         NetworkServer.Spawn(gTeamManager);
 
-        GameObject nTemp1 = (GameObject)Instantiate(gWorldInfo, gMoon.transform.position, Quaternion.identity);
+        GameObject nTemp1 = Instantiate(gWorldInfo, gMoon.transform.position, Quaternion.identity);
         NetworkServer.Spawn(nTemp1);
-        GameObject nTemp2 = (GameObject)Instantiate(gMoon, gMoon.transform.position, Quaternion.identity);
+        GameObject nTemp2 = Instantiate(gMoon, gMoon.transform.position, Quaternion.identity);
         NetworkServer.Spawn(nTemp2);
 
-        gWater = (GameObject)Instantiate(PrefabWater, new Vector3(0f, 0f, -3f), Quaternion.identity);
+        gWater = Instantiate(PrefabWater, new Vector3(0f, 0f, -3f), Quaternion.identity);
         NetworkServer.Spawn(gWater);
         References = new List<GameObject>();
         Bases = new List<GameObject>();
@@ -119,12 +119,12 @@ public class Generate : NetworkBehaviour
                     // Each grid cell gets four blocks in a fixed order: two at i + 1 then two at i
                     // - 1, each pair facing opposite ways; the darkening loop below relies on this
                     // group of four per cell.
-                    References.Add((GameObject)Instantiate(Block, new Vector3(j, i + 1, ytemp), Quaternion.Euler(0, 90, 0)));
+                    References.Add(Instantiate(Block, new Vector3(j, i + 1, ytemp), Quaternion.Euler(0, 90, 0)));
                     NetworkServer.Spawn(References[References.Count - 1]);
                     // Index of the first block of the current cell's group.
                     iCubeGroup = References.Count-1;
                     ytemp += Random.Range(-2, 2);
-                    References.Add((GameObject)Instantiate(Block, new Vector3(j, i + 1, ytemp), Quaternion.Euler(0, 270, 180)));
+                    References.Add(Instantiate(Block, new Vector3(j, i + 1, ytemp), Quaternion.Euler(0, 270, 180)));
                     NetworkServer.Spawn(References[References.Count - 1]);
 
                     // The lower pair uses i - 1, so its height factor can differ from the upper
@@ -150,10 +150,10 @@ public class Generate : NetworkBehaviour
                         ytemp = ExtrusionFactor * (tempMax) - 3f;
                     }
                     ytemp += Random.Range(-2, 2);
-                    References.Add((GameObject)Instantiate(Block, new Vector3(j, i - 1, ytemp), Quaternion.Euler(0, 90, 0)));
+                    References.Add(Instantiate(Block, new Vector3(j, i - 1, ytemp), Quaternion.Euler(0, 90, 0)));
                     NetworkServer.Spawn(References[References.Count-1]);
                     ytemp += Random.Range(-2, 2);
-                    References.Add((GameObject)Instantiate(Block, new Vector3(j, i - 1, ytemp), Quaternion.Euler(0, 270, 180)));
+                    References.Add(Instantiate(Block, new Vector3(j, i - 1, ytemp), Quaternion.Euler(0, 270, 180)));
                     NetworkServer.Spawn(References[References.Count - 1]);
                 }
             }
@@ -247,19 +247,19 @@ public class Generate : NetworkBehaviour
         {
             if (i == 1)
             {
-                ParentSurfaces.Add((GameObject)Instantiate(gSurfaceA, Vector3.zero, Quaternion.identity));
+                ParentSurfaces.Add(Instantiate(gSurfaceA, Vector3.zero, Quaternion.identity));
             }
             else if (i == 2)
             {
-                ParentSurfaces.Add((GameObject)Instantiate(gSurfaceB, Vector3.zero, Quaternion.identity));
+                ParentSurfaces.Add(Instantiate(gSurfaceB, Vector3.zero, Quaternion.identity));
             }
             else if (i == 3)
             {
-                ParentSurfaces.Add((GameObject)Instantiate(gSurfaceC, Vector3.zero, Quaternion.identity));
+                ParentSurfaces.Add(Instantiate(gSurfaceC, Vector3.zero, Quaternion.identity));
             }
             else if (i == 4)
             {
-                ParentSurfaces.Add((GameObject)Instantiate(gSurfaceD, Vector3.zero, Quaternion.identity));
+                ParentSurfaces.Add(Instantiate(gSurfaceD, Vector3.zero, Quaternion.identity));
             }
             else
             {
@@ -328,12 +328,12 @@ public class Generate : NetworkBehaviour
                     ytemp += Random.Range(-1, 1);
                     if (bPositive)
                     {
-                        GameObject R = (GameObject)Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(90, 270, 180));
+                        GameObject R = Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(90, 270, 180));
                         NetworkServer.Spawn(R);
                     }
                     else
                     {
-                        GameObject R = (GameObject)Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(90, 270, 0));
+                        GameObject R = Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(90, 270, 0));
                         NetworkServer.Spawn(R);
                     }
                 }
@@ -342,23 +342,23 @@ public class Generate : NetworkBehaviour
                     ytemp += Random.Range(-1, 1);
                     if (bPositive)
                     {
-                        GameObject R = (GameObject)Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(270, 270, 0));
+                        GameObject R = Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(270, 270, 0));
                         NetworkServer.Spawn(R);
                     }
                     else
                     {
-                        GameObject R = (GameObject)Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(270, 270, 180));
+                        GameObject R = Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(270, 270, 180));
                         NetworkServer.Spawn(R);
                     }
                 }
                 else if (i > xmin && i < xmax)
                 {
                     ytemp += Random.Range(-1, 1);
-                    GameObject R = (GameObject)Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(90, 180, 90));
+                    GameObject R = Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(90, 180, 90));
                     NetworkServer.Spawn(R);
 
                     ytemp += Random.Range(-1, 1);
-                    R = (GameObject)Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(270, 0, 90));
+                    R = Instantiate(Block, new Vector3(xindx, i, ytemp), Quaternion.Euler(270, 0, 90));
                     NetworkServer.Spawn(R);
                 }
             }
@@ -403,12 +403,12 @@ public class Generate : NetworkBehaviour
                     ytemp += Random.Range(-1, 1);
                     if (bPositive)
                     {
-                        GameObject R = (GameObject)Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 270, 0));
+                        GameObject R = Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 270, 0));
                         NetworkServer.Spawn(R);
                     }
                     else
                     {
-                        GameObject R = (GameObject)Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 270, 180));
+                        GameObject R = Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 270, 180));
                         NetworkServer.Spawn(R);
                     }
                 }
@@ -417,23 +417,23 @@ public class Generate : NetworkBehaviour
                     ytemp += Random.Range(-1, 1);
                     if (bPositive)
                     {
-                        GameObject R = (GameObject)Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 90, 0));
+                        GameObject R = Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 90, 0));
                         NetworkServer.Spawn(R);
                     }
                     else
                     {
-                        GameObject R = (GameObject)Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 90, 180));
+                        GameObject R = Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 90, 180));
                         NetworkServer.Spawn(R);
                     }
                 }
                 else if (i > xmin && i < xmax)
                 {
                     ytemp += Random.Range(-1, 1);
-                    GameObject R = (GameObject)Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 270, 180));
+                    GameObject R = Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 270, 180));
                     NetworkServer.Spawn(R);
 
                     ytemp += Random.Range(-1, 1);
-                    R = (GameObject)Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 90, 0));
+                    R = Instantiate(Block, new Vector3(i, xindx - 1, ytemp), Quaternion.Euler(0, 90, 0));
                     NetworkServer.Spawn(R);
                 }
             }

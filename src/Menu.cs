@@ -304,7 +304,7 @@ public class Menu : MonoBehaviour
             // Match names are stored as "<hasPassword>:<name>", so [0] is "True" or "False" and
             // [1] is the display name; a name with no colon would make [1] out of range.
             string[] Passed = NetManager.foundMatches[i].name.Split(':');
-            GameObject button = Instantiate(lobbyLabel, lobbyList.transform.position, Quaternion.identity) as GameObject;
+            GameObject button = Instantiate(lobbyLabel, lobbyList.transform.position, Quaternion.identity);
             button.GetComponent<LobbyLabel>().Display(Passed[1], yPlacement, lobbyList.transform, this, i, Passed[0] == "True");
             // Each label sits 80 units below the previous, the first at -60.
             yPlacement -= 80;

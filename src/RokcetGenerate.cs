@@ -24,24 +24,24 @@ public class RokcetGenerate : MonoBehaviour
         Triangles = new List<GameObject>();
         // The top row is two triangles either side of the start point, one triangle length away,
         // facing opposite ways.
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY, -3f), Quaternion.Euler(270, 90, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY, -3f), Quaternion.Euler(270, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY, -3f), Quaternion.Euler(270, 90, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY, -3f), Quaternion.Euler(270, 270, 0)));
 
         // Each row below is two triangle heights lower and reaches 3 lengths out; the inner
         // positions hold two triangles with different rotations.
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength * 3f, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(270, 90, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(90, 270, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(270, 270, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength * 3f, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(270, 270, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(90, 270, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(270, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength * 3f, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(270, 90, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(90, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(270, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength * 3f, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(270, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(90, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY - fTriangleHeight * 2f, -3f), Quaternion.Euler(270, 270, 0)));
 
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength * 3f, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(90, 270, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(90, 270, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(270, 270, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength * 3f, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(90, 90, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(90, 270, 0)));
-        Triangles.Add((GameObject)Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(270, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength * 3f, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(90, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(90, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX - fTriangleLength, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(270, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength * 3f, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(90, 90, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(90, 270, 0)));
+        Triangles.Add(Instantiate(gTriangle, new Vector3(fStartX + fTriangleLength, fStartY - fTriangleHeight * 4f, -3f), Quaternion.Euler(270, 270, 0)));
 
         for (int i = 0; i <= Triangles.Count - 1; i++)
         {

@@ -72,7 +72,7 @@ public class Satellite : NetworkBehaviour
 		
 		// A single explosion object is created here and reused for every hit.
 		// RpcChangeExplosionPos only moves it.
-		gExplosionInstance = Instantiate(gExplosion, this.transform.position, Quaternion.identity) as GameObject;
+		gExplosionInstance = Instantiate(gExplosion, this.transform.position, Quaternion.identity);
 		gExplosionInstance.SetActive(false);
 		StartCoroutine(FaceCenter());
 		

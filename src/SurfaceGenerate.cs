@@ -258,7 +258,7 @@ public class SurfaceGenerate : NetworkBehaviour
                 TopBlockMiddle = 0;
             }
 
-            GameObject spawned = Instantiate(gBackdrop, new Vector3(TopBlocks[TopBlockMiddle].transform.position.x, TopBlocks[TopBlockMiddle].transform.position.y + TopBlocks[TopBlockMiddle].transform.localScale.z + 0.01f, 3), Quaternion.identity) as GameObject;
+            GameObject spawned = Instantiate(gBackdrop, new Vector3(TopBlocks[TopBlockMiddle].transform.position.x, TopBlocks[TopBlockMiddle].transform.position.y + TopBlocks[TopBlockMiddle].transform.localScale.z + 0.01f, 3), Quaternion.identity);
             NetworkServer.Spawn(spawned);
             spawned.transform.parent = TopBlocks[TopBlockMiddle].transform;
         }
@@ -278,11 +278,11 @@ public class SurfaceGenerate : NetworkBehaviour
                 // the other 4.
                 if (Random.Range(0, 10) <= 5)
                 {
-                    spawned = Instantiate(gObject1, new Vector3(TopBlocks[x].transform.position.x, TopBlocks[x].transform.position.y + TopBlocks[x].transform.localScale.z + 0.01f, -1), Quaternion.identity) as GameObject;
+                    spawned = Instantiate(gObject1, new Vector3(TopBlocks[x].transform.position.x, TopBlocks[x].transform.position.y + TopBlocks[x].transform.localScale.z + 0.01f, -1), Quaternion.identity);
                 }
                 else
                 {
-                    spawned = Instantiate(gObject2, new Vector3(TopBlocks[x].transform.position.x, TopBlocks[x].transform.position.y + TopBlocks[x].transform.localScale.z + 0.01f, -1), Quaternion.identity) as GameObject;
+                    spawned = Instantiate(gObject2, new Vector3(TopBlocks[x].transform.position.x, TopBlocks[x].transform.position.y + TopBlocks[x].transform.localScale.z + 0.01f, -1), Quaternion.identity);
                 }
 
                 NetworkServer.Spawn(spawned);
@@ -302,11 +302,11 @@ public class SurfaceGenerate : NetworkBehaviour
                 GameObject spawned;
                 if (Random.Range(0, 10) <= 5)
                 {
-                    spawned = Instantiate(gObject1, new Vector3(TopBlocks[x].transform.position.x, TopBlocks[x].transform.position.y + TopBlocks[x].transform.localScale.z + 0.01f, -3), Quaternion.identity) as GameObject;
+                    spawned = Instantiate(gObject1, new Vector3(TopBlocks[x].transform.position.x, TopBlocks[x].transform.position.y + TopBlocks[x].transform.localScale.z + 0.01f, -3), Quaternion.identity);
                 }
                 else
                 {
-                    spawned = Instantiate(gObject2, new Vector3(TopBlocks[x].transform.position.x, TopBlocks[x].transform.position.y + TopBlocks[x].transform.localScale.z + 0.01f, -3), Quaternion.identity) as GameObject;
+                    spawned = Instantiate(gObject2, new Vector3(TopBlocks[x].transform.position.x, TopBlocks[x].transform.position.y + TopBlocks[x].transform.localScale.z + 0.01f, -3), Quaternion.identity);
                 }
 
                 NetworkServer.Spawn(spawned);

@@ -39,7 +39,7 @@ public class Turret : NetworkBehaviour {
 		
 				for(int i = 0; i<5; i++)
 				{
-					Bullets.Add(Instantiate(gMunition, this.transform.position, Quaternion.identity) as GameObject);
+					Bullets.Add(Instantiate(gMunition, this.transform.position, Quaternion.identity));
 						NetworkServer.Spawn(Bullets[Bullets.Count-1]);
 				}
 				StartCoroutine(Fire());
@@ -48,7 +48,7 @@ public class Turret : NetworkBehaviour {
 			{
 				for(int i = 0; i<5; i++)
 						{
-							Bullets.Add(Instantiate(gTrackingMunition, this.transform.position, Quaternion.identity) as GameObject);
+							Bullets.Add(Instantiate(gTrackingMunition, this.transform.position, Quaternion.identity));
 								NetworkServer.Spawn(Bullets[Bullets.Count-1]);
 						}
 						StartCoroutine(TrackingFire());
