@@ -35,7 +35,7 @@ public class Blackhole : NetworkBehaviour
 
 	private IEnumerator Gravity()
 	{
-		Collider[] hitColliders = Physics.OverlapSphere(base.transform.position, fExplosionRadius);
+		Collider[] hitColliders = Physics.OverlapSphere(transform.position, fExplosionRadius);
 		List<GameObject> affectedBases = new List<GameObject>();
 		float money = 0f;
 		for (int a = 0; a < hitColliders.Length; a++)
@@ -66,7 +66,7 @@ public class Blackhole : NetworkBehaviour
 		}
 		// Queries the sphere again after the unfreeze RPCs; the pull runs on every client as a
 		// force sent by RPC.
-		hitColliders = Physics.OverlapSphere(base.transform.position, fExplosionRadius);
+		hitColliders = Physics.OverlapSphere(transform.position, fExplosionRadius);
 		for (int b = 0; b < hitColliders.Length; b++)
 		{
 			if (hitColliders[b].gameObject.GetComponent<NetworkIdentity>() != null)
@@ -75,25 +75,25 @@ public class Blackhole : NetworkBehaviour
 				{
 					// Negative force pulls toward a point 5 units in front on Z; the force is
 					// scaled by the tick length because it is applied again every tick.
-					RpcAddForce(hitColliders[b].gameObject, (0f - fExplosionForce) * fDelay, base.gameObject.transform.position + new Vector3(0f, 0f, -5f), fExplosionRadius, fCountdown);
+					RpcAddForce(hitColliders[b].gameObject, -fExplosionForce * fDelay, gameObject.transform.position + new Vector3(0f, 0f, -5f), fExplosionRadius, fCountdown);
 				}
-				else if (hitColliders[b].gameObject.tag == "Missile" && hitColliders[b].gameObject != base.gameObject)
+				else if (hitColliders[b].gameObject.tag == "Missile" && hitColliders[b].gameObject != gameObject)
 				{
-					RpcAddForce(hitColliders[b].gameObject, (0f - fExplosionForce) * fDelay, base.gameObject.transform.position + new Vector3(0f, 0f, -5f), fExplosionRadius, fCountdown);
+					RpcAddForce(hitColliders[b].gameObject, -fExplosionForce * fDelay, gameObject.transform.position + new Vector3(0f, 0f, -5f), fExplosionRadius, fCountdown);
 				}
 				else if (hitColliders[b].gameObject.tag == "Base")
 				{
-					RpcAddForce(hitColliders[b].gameObject, (0f - fExplosionForce) * fDelay, base.gameObject.transform.position + new Vector3(0f, 0f, -5f), fExplosionRadius, fCountdown);
+					RpcAddForce(hitColliders[b].gameObject, -fExplosionForce * fDelay, gameObject.transform.position + new Vector3(0f, 0f, -5f), fExplosionRadius, fCountdown);
 				}
 				else if (hitColliders[b].gameObject.tag == "Moon")
 				{
-					RpcAddForce(hitColliders[b].gameObject, (0f - fExplosionForce) * fDelay, base.gameObject.transform.position + new Vector3(0f, 0f, -5f), fExplosionRadius, fCountdown);
+					RpcAddForce(hitColliders[b].gameObject, -fExplosionForce * fDelay, gameObject.transform.position + new Vector3(0f, 0f, -5f), fExplosionRadius, fCountdown);
 				}
 			}
 			else
 			{
 				// Colliders without a NetworkIdentity are destroyed right away.
-				Object.Destroy(hitColliders[b].gameObject);
+				Destroy(hitColliders[b].gameObject);
 			}
 		}
 		while (fCountdown > 0f)
@@ -109,8 +109,8 @@ public class Blackhole : NetworkBehaviour
 		RpcAnimate();
 		// Waits for the closing animation to shrink the object to exactly 0.1 before it is
 		// destroyed.
-		yield return new WaitUntil(() => base.gameObject.transform.lossyScale.x == 0.1f);
-		Object.Destroy(base.gameObject);
+		yield return new WaitUntil(() => gameObject.transform.lossyScale.x == 0.1f);
+		Destroy(gameObject);
 	}
 
 	[TargetRpc]
@@ -131,7 +131,7 @@ public class Blackhole : NetworkBehaviour
 	[ClientRpc]
 	public void RpcAnimate()
 	{
-		base.gameObject.GetComponent<Animator>().SetBool("bDestroy", true);
+		gameObject.GetComponent<Animator>().SetBool("bDestroy", true);
 	}
 
 	[ClientRpc]

@@ -25,9 +25,9 @@ public class Bullet : NetworkBehaviour
 
 	private void Start()
 	{
-		startPos = base.transform.position;
+		startPos = transform.position;
 		// Starts hidden at its spawn point until Fire is called.
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	private IEnumerator Movement()
@@ -37,7 +37,7 @@ public class Bullet : NetworkBehaviour
 		{
 			// Moves 40 units a second in 0.04 second steps, so the 3 second lifetime covers about
 			// 120 units.
-			base.transform.Translate(Direction * (fSpeed * 0.04f));
+			transform.Translate(Direction * (fSpeed * 0.04f));
 			countdown -= 0.04f;
 			yield return new WaitForSeconds(0.04f);
 		}
@@ -50,16 +50,16 @@ public class Bullet : NetworkBehaviour
 		Reset();
 		isOnWay = true;
 		Target = gTarget;
-		Direction = (Target.transform.position - base.transform.position).normalized;
-		base.gameObject.SetActive(value: true);
+		Direction = (Target.transform.position - transform.position).normalized;
+		gameObject.SetActive(true);
 		StartCoroutine(Movement());
 	}
 
 	private void Reset()
 	{
 		isOnWay = false;
-		base.transform.position = startPos;
-		base.gameObject.SetActive(value: false);
+		transform.position = startPos;
+		gameObject.SetActive(false);
 		StopCoroutine(Movement());
 	}
 

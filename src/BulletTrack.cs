@@ -23,8 +23,8 @@ public class BulletTrack : NetworkBehaviour
 
 	private void Start()
 	{
-		startPos = base.transform.position;
-		base.gameObject.SetActive(false);
+		startPos = transform.position;
+		gameObject.SetActive(false);
 	}
 
 	private IEnumerator Movement()
@@ -34,7 +34,7 @@ public class BulletTrack : NetworkBehaviour
 		while (countdown > 0f && Target != null)
 		{
 			// Each step covers the 0.04 seconds it waits, so the bullet flies at fSpeed.
-			base.transform.Translate((Target.transform.position - base.transform.position).normalized * (fSpeed * 0.04f));
+			transform.Translate((Target.transform.position - transform.position).normalized * (fSpeed * 0.04f));
 			countdown -= 0.04f;
 			yield return new WaitForSeconds(0.04f);
 		}
@@ -46,15 +46,15 @@ public class BulletTrack : NetworkBehaviour
 		Reset();
 		isOnWay = true;
 		Target = gTarget;
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 		StartCoroutine(Movement());
 	}
 
 	private void Reset()
 	{
 		isOnWay = false;
-		base.transform.position = startPos;
-		base.gameObject.SetActive(value: false);
+		transform.position = startPos;
+		gameObject.SetActive(false);
 		StopCoroutine(Movement());
 	}
 

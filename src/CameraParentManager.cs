@@ -44,18 +44,18 @@ public class CameraParentManager : MonoBehaviour
 					// Keeps accelerating only while the next step would not pass the target angle;
 					// the other two cases cover a parent at 0 degrees and a target angle of 0,
 					// where the usual 360 minus Z form does not apply.
-					if (360f - base.transform.eulerAngles.z + fRotateSpeed * Time.deltaTime < fAngle || (base.transform.eulerAngles.z == 0f && fRotateSpeed * Time.deltaTime < fAngle) || (fAngle == 0f && 360f - base.transform.eulerAngles.z + fRotateSpeed * Time.deltaTime < 360f))
+					if (360f - transform.eulerAngles.z + fRotateSpeed * Time.deltaTime < fAngle || (transform.eulerAngles.z == 0f && fRotateSpeed * Time.deltaTime < fAngle) || (fAngle == 0f && 360f - transform.eulerAngles.z + fRotateSpeed * Time.deltaTime < 360f))
 					{
 						// Speed grows by 2*distance/time^2 per second, the constant acceleration
 						// that covers the distance in the given time from rest; for 90 degrees
 						// over 1 second that is 180 degrees per second squared.
 						fRotateSpeed += 2f * fDistance / (fTime * fTime) * Time.deltaTime;
-						base.transform.Rotate(new Vector3(0f, 0f, 0f - fRotateSpeed * Time.deltaTime));
+						transform.Rotate(new Vector3(0f, 0f, -fRotateSpeed * Time.deltaTime));
 					}
 					else
 					{
 						// Snaps to one degree past the exact target angle rather than stepping on.
-						base.transform.eulerAngles = new Vector3(0f, 0f, 360f - fAngle - 1f);
+						transform.eulerAngles = new Vector3(0f, 0f, 360f - fAngle - 1f);
 					}
 				}
 				else
@@ -81,25 +81,25 @@ public class CameraParentManager : MonoBehaviour
 						// clockwise angle from +Y; a target lying exactly on an axis matches no
 						// branch and leaves the rotation unchanged.
 						fCalculatedAngle = Mathf.Atan(gTarget.transform.position.x / gTarget.transform.position.y) / (Mathf.PI * 2f) * 360f;
-						base.transform.eulerAngles = new Vector3(0f, 0f, 0f - fCalculatedAngle);
+						transform.eulerAngles = new Vector3(0f, 0f, -fCalculatedAngle);
 					}
 					else if (gTarget.transform.position.y < 0f)
 					{
-						fCalculatedAngle = Mathf.Atan((0f - gTarget.transform.position.y) / gTarget.transform.position.x) / (Mathf.PI * 2f) * 360f + 90f;
-						base.transform.eulerAngles = new Vector3(0f, 0f, 0f - fCalculatedAngle);
+						fCalculatedAngle = Mathf.Atan(-gTarget.transform.position.y / gTarget.transform.position.x) / (Mathf.PI * 2f) * 360f + 90f;
+						transform.eulerAngles = new Vector3(0f, 0f, -fCalculatedAngle);
 					}
 				}
 				else if (gTarget.transform.position.x < 0f)
 				{
 					if (gTarget.transform.position.y < 0f)
 					{
-						fCalculatedAngle = Mathf.Atan((0f - gTarget.transform.position.x) / (0f - gTarget.transform.position.y)) / (Mathf.PI * 2f) * 360f + 180f;
-						base.transform.eulerAngles = new Vector3(0f, 0f, 0f - fCalculatedAngle);
+						fCalculatedAngle = Mathf.Atan(-gTarget.transform.position.x / -gTarget.transform.position.y) / (Mathf.PI * 2f) * 360f + 180f;
+						transform.eulerAngles = new Vector3(0f, 0f, -fCalculatedAngle);
 					}
 					else if (gTarget.transform.position.y > 0f)
 					{
-						fCalculatedAngle = Mathf.Atan(gTarget.transform.position.y / (0f - gTarget.transform.position.x)) / (Mathf.PI * 2f) * 360f + 270f;
-						base.transform.eulerAngles = new Vector3(0f, 0f, 0f - fCalculatedAngle);
+						fCalculatedAngle = Mathf.Atan(gTarget.transform.position.y / -gTarget.transform.position.x) / (Mathf.PI * 2f) * 360f + 270f;
+						transform.eulerAngles = new Vector3(0f, 0f, -fCalculatedAngle);
 					}
 				}
 				// Reset so the value never carries over into the next frame.
@@ -110,11 +110,11 @@ public class CameraParentManager : MonoBehaviour
 		{
 			if (Input.GetKey(KeyCode.E))
 			{
-				base.transform.Rotate(new Vector3(0f, 0f, (0f - 50f) * Time.deltaTime));
+				transform.Rotate(new Vector3(0f, 0f, -50f * Time.deltaTime));
 			}
 			else if (Input.GetKey(KeyCode.Q))
 			{
-				base.transform.Rotate(new Vector3(0f, 0f, 50f * Time.deltaTime));
+				transform.Rotate(new Vector3(0f, 0f, 50f * Time.deltaTime));
 			}
 		}
 	}

@@ -22,23 +22,23 @@ public class ClusterBomb : NetworkBehaviour
 	private IEnumerator Split()
 	{
 		yield return new WaitForSeconds(0.7f);
-		GameObject bomb = Object.Instantiate(Bomb, base.transform.position + base.transform.TransformDirection(0f, 2f, 0f), Quaternion.identity);
-		bomb.transform.eulerAngles = base.transform.eulerAngles;
+		GameObject bomb = Instantiate(Bomb, transform.position + transform.TransformDirection(0f, 2f, 0f), Quaternion.identity);
+		bomb.transform.eulerAngles = transform.eulerAngles;
 		// Marks the children as already launched and gives them the parent's team.
 		bomb.GetComponent<Forces>().bLeftTheNest = true;
-		bomb.GetComponent<MissileDetection>().ParentTeam = base.gameObject.GetComponent<MissileDetection>().ParentTeam;
+		bomb.GetComponent<MissileDetection>().ParentTeam = gameObject.GetComponent<MissileDetection>().ParentTeam;
 		NetworkServer.Spawn(bomb);
-		GameObject bomb2 = Object.Instantiate(Bomb, base.transform.position + base.transform.TransformDirection(0f, -2f, 0f), Quaternion.identity);
-		bomb2.transform.eulerAngles = base.transform.eulerAngles;
+		GameObject bomb2 = Instantiate(Bomb, transform.position + transform.TransformDirection(0f, -2f, 0f), Quaternion.identity);
+		bomb2.transform.eulerAngles = transform.eulerAngles;
 		bomb2.GetComponent<Forces>().bLeftTheNest = true;
-		bomb2.GetComponent<MissileDetection>().ParentTeam = base.gameObject.GetComponent<MissileDetection>().ParentTeam;
+		bomb2.GetComponent<MissileDetection>().ParentTeam = gameObject.GetComponent<MissileDetection>().ParentTeam;
 		NetworkServer.Spawn(bomb2);
 		// Velocities are set after a short wait once both bombs are spawned.
 		yield return new WaitForSeconds(0.1f);
-		bomb.GetComponent<Rigidbody>().velocity = base.gameObject.GetComponent<Rigidbody>().velocity;
-		bomb2.GetComponent<Rigidbody>().velocity = base.gameObject.GetComponent<Rigidbody>().velocity;
+		bomb.GetComponent<Rigidbody>().velocity = gameObject.GetComponent<Rigidbody>().velocity;
+		bomb2.GetComponent<Rigidbody>().velocity = gameObject.GetComponent<Rigidbody>().velocity;
 		// Negative force pulls both halves back toward the split point.
-		bomb.GetComponent<Rigidbody>().AddExplosionForce(-5000f, base.transform.position, 10f);
-		bomb2.GetComponent<Rigidbody>().AddExplosionForce(-5000f, base.transform.position, 10f);
+		bomb.GetComponent<Rigidbody>().AddExplosionForce(-5000f, transform.position, 10f);
+		bomb2.GetComponent<Rigidbody>().AddExplosionForce(-5000f, transform.position, 10f);
 	}
 }

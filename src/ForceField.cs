@@ -10,7 +10,7 @@ public class ForceField : MonoBehaviour
 
 	private void Start()
 	{
-		aAnimate = base.gameObject.GetComponent<Animator>();
+		aAnimate = gameObject.GetComponent<Animator>();
 		aAnimate.SetBool("bOpen", true);
 		StartCoroutine(LifeTime());
 	}
@@ -27,7 +27,7 @@ public class ForceField : MonoBehaviour
 		}
 		if (NetManager.isServer)
 		{
-			Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 		}
 	}
 

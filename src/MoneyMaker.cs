@@ -14,7 +14,7 @@ public class MoneyMaker : MonoBehaviour
 	{
 		if (NetManager.isServer)
 		{
-			psMoney = base.gameObject.GetComponent<ParticleSystem>();
+			psMoney = gameObject.GetComponent<ParticleSystem>();
 			StartCoroutine(Income());
 		}
 	}

@@ -46,7 +46,7 @@ public class RokcetGenerate : MonoBehaviour
         for (int i = 0; i <= Triangles.Count - 1; i++)
         {
             // Parenting makes the triangles move and be destroyed along with this object.
-            Triangles[i].gameObject.transform.parent = base.gameObject.transform;
+            Triangles[i].gameObject.transform.parent = gameObject.transform;
         }
     }
 }
