@@ -7,7 +7,7 @@ public class Body : MonoBehaviour {
 	private NeuralNet net;
 
 	private float fitness;
-	private float overalFitness;
+	private float overallFitness;
 
 	private RControl rControl;
 	private GameObject target;
@@ -26,7 +26,7 @@ public class Body : MonoBehaviour {
 	public Body(NeuralNet net, GameObject target) {
 		this.net = net;
 		this.fitness = 1000;
-		this.overalFitness = 0;
+		this.overallFitness = 0;
 		this.inputs = new List<float> {
 			0, 0, 0, 0, 0, 0, 0
 		};
@@ -73,11 +73,11 @@ public class Body : MonoBehaviour {
 	}
 
 	public void setOverallFitness(float fit) {
-		this.overalFitness = fit;
+		this.overallFitness = fit;
 	}
 
 	public float getOverallFitness() {
-		return this.overalFitness;
+		return this.overallFitness;
 	}
 
 	public IEnumerator simulate(float maxTime, GameObject obj) {

@@ -24,7 +24,7 @@ public class Controller : MonoBehaviour
     float fLifeTime = 20;
     float fDelay = 0.3f;
 
-    bool bSideIndictator;
+    bool bSideIndicator;
     bool bInPos;
     public int iAction;
 
@@ -74,11 +74,11 @@ public class Controller : MonoBehaviour
         // side flips.
         if (IsWithinBounds(360 - fLiveCentreAngle, fWorldAngleTarget))
         {
-            bSideIndictator = true;
+            bSideIndicator = true;
         }
         else
         {
-            bSideIndictator = false;
+            bSideIndicator = false;
         }
         fVDrag = rRigidBody.drag;
         ThrustParticles = this.gameObject.GetComponentInChildren<ParticleSystem>();
@@ -121,7 +121,7 @@ public class Controller : MonoBehaviour
             {
                 fAdjustAngle = fSetAngle * -1;
                 // bInPos makes arrival trigger only once.
-                if (bSideIndictator == false && bInPos == false)
+                if (bSideIndicator == false && bInPos == false)
                 {
                     InPosition();
                 }
@@ -129,7 +129,7 @@ public class Controller : MonoBehaviour
             else
             {
                 fAdjustAngle = fSetAngle;
-                if (bSideIndictator == true && bInPos == false)
+                if (bSideIndicator == true && bInPos == false)
                 {
                     InPosition();
                 }

@@ -18,7 +18,7 @@ public class Menu : MonoBehaviour
     public static string sTeamName;
 	private bool bNewStart, bStartEnd;
 	public GameObject[] gLights;
-	private float[] fLightIntesity;
+	private float[] fLightIntensity;
     public Toggle tDynamicLightToggle;
     private SideMenuManager sideMenu;
 
@@ -108,9 +108,9 @@ public class Menu : MonoBehaviour
 
 		// Keep the scene's original light intensities so ChangeGraphics can restore them after a
 		// low quality level has overridden them.
-		fLightIntesity = new float[gLights.Length];
+		fLightIntensity = new float[gLights.Length];
 		for (int i = 0; i < gLights.Length; i++) {
-			fLightIntesity[i] = gLights[i].GetComponent<Light>().intensity;
+			fLightIntensity[i] = gLights[i].GetComponent<Light>().intensity;
 		}
 		LoadGraphics();
 
@@ -293,7 +293,7 @@ public class Menu : MonoBehaviour
     private IEnumerator WaitForLobbies()
     {
         // Waits until the lobby list request has answered.
-        while (!NetManager.Recieved)
+        while (!NetManager.Received)
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -443,7 +443,7 @@ public class Menu : MonoBehaviour
     private IEnumerator FindPlayer()
     {
         NetManager.ListLobbies();
-        while (!NetManager.Recieved)
+        while (!NetManager.Received)
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -557,11 +557,11 @@ public class Menu : MonoBehaviour
                 gLights[1].GetComponent<Light>().intensity = 10f;
                 gLights[2].GetComponent<Light>().intensity = 15f;
             }
-            else if (fLightIntesity != null)
+            else if (fLightIntensity != null)
             {
                 for (int i = 0; i < gLights.Length; i++)
                 {
-                    gLights[i].GetComponent<Light>().intensity = fLightIntesity[i];
+                    gLights[i].GetComponent<Light>().intensity = fLightIntensity[i];
                 }
             }
         }
@@ -615,7 +615,7 @@ public class Menu : MonoBehaviour
         GameObject.FindGameObjectWithTag("NetManager").GetComponent<NetManager>().StopConnection();
 	}
 
-    public void InteruptEnding(string message, bool awardGame)
+    public void InterruptEnding(string message, bool awardGame)
     {
         if (!bEnd)
         {

@@ -23,31 +23,31 @@ public class NetManager : NetworkManager
 
     public List<MatchInfoSnapshot> foundMatches;
 
-    private bool recieved = false;
+    private bool received = false;
     private bool success = false;
 
     /// <summary>
     /// Reading this returns true once per set and then clears, so a poller sees each list result
     /// only one time.
     /// </summary>
-    public bool Recieved
+    public bool Received
     {
         get
         {
-            if (recieved)
+            if (received)
             {
-                recieved = false;
+                received = false;
                 return true;
             }
             return false;
         }
         set
         {
-            recieved = value;
+            received = value;
         }
     }
     /// <summary>
-    /// Also a one-shot flag, the same way as Recieved.
+    /// Also a one-shot flag, the same way as Received.
     /// </summary>
     public bool Success
     {
@@ -126,15 +126,15 @@ public class NetManager : NetworkManager
         isServer = false;
         StopHost();
 
-        // Requests the first page of up to 20 lobbies; the results arrive in OnListRecieved.
-        networkMatch.ListMatches(0, 20, string.Empty, false, 0, 0, OnListRecieved);
+        // Requests the first page of up to 20 lobbies; the results arrive in OnListReceived.
+        networkMatch.ListMatches(0, 20, string.Empty, false, 0, 0, OnListReceived);
     }
 
-    public void OnListRecieved(bool success, string extendedInfo, List<MatchInfoSnapshot> matches)
+    public void OnListReceived(bool success, string extendedInfo, List<MatchInfoSnapshot> matches)
     {
         foundMatches = matches;
 
-        Recieved = true;
+        Received = true;
     }
 
     public void JoinLobby(string pass, int id)
@@ -196,7 +196,7 @@ public class NetManager : NetworkManager
         StopClient();
         if (conn.lastError != NetworkError.Ok)
         {
-            Camera.main.GetComponent<Menu>().InteruptEnding("Disconnected from host", false);
+            Camera.main.GetComponent<Menu>().InterruptEnding("Disconnected from host", false);
         }
     }
 }

@@ -945,7 +945,7 @@ public class SideMenuManager : NetworkBehaviour
     [ClientRpc]
     public void RpcPlayerLeft()
     {
-        Camera.main.GetComponent<Menu>().InteruptEnding("Opponent Left", false);
+        Camera.main.GetComponent<Menu>().InterruptEnding("Opponent Left", false);
     }
 
     //Toggle the base builder (change layout)

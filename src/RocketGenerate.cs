@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class RokcetGenerate : MonoBehaviour
+public class RocketGenerate : MonoBehaviour
 {
 
     public GameObject gTriangle;
