@@ -88,9 +88,9 @@ public class Body : MonoBehaviour {
 		HyperTan ht = new HyperTan();
 
 		this.rb = obj.GetComponent<Rigidbody>();
-		// Distances here are squared, so the fitness term built from them grows with the square of
-		// the miss, not linearly.
-		this.originalDistance = Generate.GetSqrDist(obj.transform.position, target.transform.position);
+		// Distances here are plain XY distances, so the fitness term built from them grows with the
+		// miss linearly.
+		this.originalDistance = Generate.GetDist(obj.transform.position, target.transform.position);
 		this.rControl = obj.GetComponent<RControl>();
 
 		CollisionDetector detect = obj.GetComponent<CollisionDetector>();
@@ -158,8 +158,8 @@ public class Body : MonoBehaviour {
 				this.flightTime = timer;
 			}
 
-			float dist = Generate.GetSqrDist(obj.transform.position, target.transform.position);
-			// Squared distance above 1.5 counts as time spent outside the target area; it is
+			float dist = Generate.GetDist(obj.transform.position, target.transform.position);
+			// A distance above 1.5 counts as time spent outside the target area; it is
 			// scaled by 10 below, so 2 seconds outside adds 20.
 			if (dist > 1.5f) {
 				timeWithin += 0.03f;
@@ -172,12 +172,12 @@ public class Body : MonoBehaviour {
 			Debug.Log(timer);
 		}
 
-		// Lower fitness ranks better, since select sorts ascending. For example 2 seconds outside
-		// gives 0.6 after scaling? No: 2 * 10 adds 20 here, penalising time away from the target.
+		// Lower fitness ranks better, since select sorts ascending. Scaled by 10, 2 seconds outside
+		// adds 20 here, penalising time away from the target.
 		timeWithin *= 10;
 
 		//apply to final fitness
-		this.fitness = (Generate.GetSqrDist(obj.transform.position, target.transform.position) * 4f) + (calculateAngleDistance(obj, target) * 10f) 
+		this.fitness = (Generate.GetDist(obj.transform.position, target.transform.position) * 4f) + (calculateAngleDistance(obj, target) * 10f) 
 					   + Mathf.Abs(rb.angularVelocity.z * 4f) + ((1 - (flightTime / maxTime)) * 20) + timeWithin;
 
 		// Destroy the gameObject
@@ -193,7 +193,7 @@ public class Body : MonoBehaviour {
 		HyperTan ht = new HyperTan();
 
 		this.rb = obj.GetComponent<Rigidbody>();
-		this.originalDistance = Generate.GetSqrDist(obj.transform.position, target.transform.position);
+		this.originalDistance = Generate.GetDist(obj.transform.position, target.transform.position);
 		this.rControl = obj.GetComponent<RControl>();
 
 		//find left and right triggers
@@ -263,7 +263,7 @@ public class Body : MonoBehaviour {
 		HyperTan ht = new HyperTan();
 
 		this.rb = obj.GetComponent<Rigidbody>();
-		this.originalDistance = Generate.GetSqrDist(obj.transform.position, target.transform.position);
+		this.originalDistance = Generate.GetDist(obj.transform.position, target.transform.position);
 		this.rControl = obj.GetComponent<RControl>();
 
 		BomberTrigger bTrigger = obj.GetComponent<BomberTrigger>();
@@ -341,7 +341,7 @@ public class Body : MonoBehaviour {
 				}
 			}
 
-			float dist = Generate.GetSqrDist(obj.transform.position, target.transform.position);
+			float dist = Generate.GetDist(obj.transform.position, target.transform.position);
 			if (dist > 1.5f) {
 				timeWithin += 0.03f;
 			}
@@ -360,7 +360,7 @@ public class Body : MonoBehaviour {
 			bombDropAccuracy = 2000;
 		}
 
-		this.fitness = (Generate.GetSqrDist(obj.transform.position, target.transform.position) * 4f) + (calculateAngleDistance(obj, target) * 10f) 
+		this.fitness = (Generate.GetDist(obj.transform.position, target.transform.position) * 4f) + (calculateAngleDistance(obj, target) * 10f) 
 					   + Mathf.Abs(rb.angularVelocity.z * 4f) + ((1 - (flightTime / maxTime)) * 20) + timeWithin + bombDropAccuracy;
 
 		if (bTrigger.bReleased) {
@@ -379,7 +379,7 @@ public class Body : MonoBehaviour {
 		HyperTan ht = new HyperTan();
 
 		this.rb = obj.GetComponent<Rigidbody>();
-		this.originalDistance = Generate.GetSqrDist(obj.transform.position, target.transform.position);
+		this.originalDistance = Generate.GetDist(obj.transform.position, target.transform.position);
 		this.rControl = obj.GetComponent<RControl>();
 
 		BomberTrigger bTrigger = obj.GetComponent<BomberTrigger>();
@@ -450,7 +450,7 @@ public class Body : MonoBehaviour {
 		this.rb = obj.GetComponent<Rigidbody>();
 		// target may be null here; without a target the loop below never runs.
 		if (target != null) {
-			this.originalDistance = Generate.GetSqrDist(obj.transform.position, target.transform.position);
+			this.originalDistance = Generate.GetDist(obj.transform.position, target.transform.position);
 		}
 		this.rControl = obj.GetComponent<RControl>();
 

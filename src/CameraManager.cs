@@ -316,7 +316,7 @@ public class CameraManager : MonoBehaviour {
 					lr.color = new Color(1, 1, 1);
 				}
 			}			
-			else if(Generate.GetSqrDist(gHit.transform.position, vTempHit) < fMinForce){
+			else if(Generate.GetDist(gHit.transform.position, vTempHit) < fMinForce){
 				gHit.transform.position = vTempHit;
 				gHit.transform.rotation = orgRot; 
 				pullassist.transform.GetChild (0).transform.localScale = new Vector3(0,0,0);

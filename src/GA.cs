@@ -140,13 +140,12 @@ public class GA {
 	/// selection 6 across 3 GAs takes 2 from each.
 	/// </summary>
 	public static List<Body> mergeGA(List<GA> ga, int selection, int maxCandidates) {
-		int percent = 0;
-		percent = selection / ga.Count;
+		int perGA = selection / ga.Count;
 
 		List<Body> pool = new List<Body> ();
 
 		for (int i = 0; i < ga.Count; i++) {
-			for (int j = 0; j < percent && j < ga[i].maxCandidates; j++) {
+			for (int j = 0; j < perGA && j < ga[i].maxCandidates; j++) {
 				pool.Add(ga[i].getCandidate(j));
 			}
 		}

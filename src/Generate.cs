@@ -48,10 +48,10 @@ public class Generate : NetworkBehaviour
         gTeamManager = Instantiate(PrefabTeamMananger, PrefabTeamMananger.transform.position, Quaternion.identity);
         NetworkServer.Spawn(gTeamManager);
 
-        GameObject nTemp1 = Instantiate(gWorldInfo, gMoon.transform.position, Quaternion.identity);
-        NetworkServer.Spawn(nTemp1);
-        GameObject nTemp2 = Instantiate(gMoon, gMoon.transform.position, Quaternion.identity);
-        NetworkServer.Spawn(nTemp2);
+        GameObject worldInfo = Instantiate(gWorldInfo, gMoon.transform.position, Quaternion.identity);
+        NetworkServer.Spawn(worldInfo);
+        GameObject moon = Instantiate(gMoon, gMoon.transform.position, Quaternion.identity);
+        NetworkServer.Spawn(moon);
 
         gWater = Instantiate(PrefabWater, new Vector3(0f, 0f, -3f), Quaternion.identity);
         NetworkServer.Spawn(gWater);
@@ -596,9 +596,9 @@ public class Generate : NetworkBehaviour
         return null;
     }
     /// <summary>
-    /// Despite the name this is the plain XY distance, not its square; z is ignored.
+    /// The plain XY distance; z is ignored.
     /// </summary>
-    public static float GetSqrDist(Vector3 a, Vector3 b)
+    public static float GetDist(Vector3 a, Vector3 b)
     {
         return Mathf.Sqrt((new Vector2(a.x - b.x, a.y - b.y)).sqrMagnitude);
     }

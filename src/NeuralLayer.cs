@@ -10,7 +10,7 @@ public abstract class NeuralLayer
     /// <summary>
     /// Weighted neurons of this layer.
     /// </summary>
-    protected List<Neuron> gm;
+    protected List<Neuron> neurons;
 
     public NeuralLayer NextLayer { get; set; }
     private NeuralLayer prevLayer;
@@ -42,7 +42,7 @@ public abstract class NeuralLayer
         this.numberOfInputs = numberOfInputs;
         Inputs = new List<float>();
         Outputs = new List<float>();
-        this.gm = new List<Neuron>();
+        this.neurons = new List<Neuron>();
         this.activationFunction = aF;
     }
 
@@ -57,12 +57,12 @@ public abstract class NeuralLayer
         {
             try
             {
-                gm[iCount].init();
+                neurons[iCount].init();
             }
             catch (Exception)
             {
-                gm.Add(new Neuron(activationFunction,numberOfInputs));
-                gm[iCount].init();
+                neurons.Add(new Neuron(activationFunction,numberOfInputs));
+                neurons[iCount].init();
             }
             // Keeps Outputs sized to the neuron count, so the next layer can read its count when
             // built.
@@ -81,15 +81,15 @@ public abstract class NeuralLayer
         }
         for (int iCount = 0; iCount < numberOfNeurons; iCount++)
         {
-            gm[iCount].setInputs(Inputs);
-            gm[iCount].calc();
+            neurons[iCount].setInputs(Inputs);
+            neurons[iCount].calc();
             try
             {
-                Outputs[iCount] = gm[iCount].getOutput();
+                Outputs[iCount] = neurons[iCount].getOutput();
             }
             catch (Exception)
             {
-                Outputs.Add(gm[iCount].getOutput());
+                Outputs.Add(neurons[iCount].getOutput());
             }
          }
     }
@@ -99,7 +99,7 @@ public abstract class NeuralLayer
         String retString = string.Empty;
         for (int iCount = 0; iCount < numberOfNeurons; iCount++)
         {
-            retString += gm[iCount].toString()+";";
+            retString += neurons[iCount].toString()+";";
         }
         return retString+":";
     }
@@ -107,14 +107,14 @@ public abstract class NeuralLayer
     public virtual Neuron getNeuron(int index)
     {
 
-        return gm[index];
+        return neurons[index];
     }
 
     public virtual void activateBias()
     {
         for(int iCount = 0; iCount < numberOfNeurons; iCount++)
         {
-            gm[iCount].activateBias();
+            neurons[iCount].activateBias();
         }
     }
 
@@ -122,7 +122,7 @@ public abstract class NeuralLayer
     {
         for (int iCount = 0; iCount < numberOfNeurons; iCount++)
         {
-            gm[iCount].deactivateBias();
+            neurons[iCount].deactivateBias();
         }
     }
 }

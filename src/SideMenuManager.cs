@@ -302,9 +302,9 @@ public class SideMenuManager : NetworkBehaviour
         {
             if (myPlayer == null)
             {
-                GameObject[] guns = GameObject.FindGameObjectsWithTag("Player");
+                GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
 
-                foreach (GameObject g in guns)
+                foreach (GameObject g in players)
                 {
                     if (g.GetComponent<Player>().isLocalPlayer)
                     {
