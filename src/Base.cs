@@ -16,8 +16,7 @@ public class Base
     /// </summary>
     public List<int> GetNearbySurface()
     {
-        Collider[] objects;
-        objects = Physics.OverlapSphere(BaseObj.transform.position, 10);
+        Collider[] objects = Physics.OverlapSphere(BaseObj.transform.position, 10);
         List<int> surface = new List<int>();
 
         for (int i = 0; i < objects.Length; i++)

@@ -168,8 +168,7 @@ public class CameraParentManager : MonoBehaviour
 
 	public static float GetRelativeRotation(GameObject Target, Vector3 ReferencePoint = default(Vector3))
 	{
-		Vector3 position = Target.transform.position;
-		return GetRelativeRotation(position, ReferencePoint);
+		return GetRelativeRotation(Target.transform.position, ReferencePoint);
 	}
 
 	/// <summary>

@@ -568,9 +568,7 @@ public class Generate : NetworkBehaviour
                 {
                     if (Base == TeamManager.Teams[i].Bases[j].BaseObj)
                     {
-                        int[] newArray;
-                        newArray = new int[2] { i, j };
-                        return newArray;
+                        return new int[2] { i, j };
                     }
                 }
             }
@@ -587,9 +585,7 @@ public class Generate : NetworkBehaviour
             {
                 if (Rocket == TeamManager.Teams[i].Rockets[j])
                 {
-                    int[] newArray;
-                    newArray = new int[2] { i, j };
-                    return newArray;
+                    return new int[2] { i, j };
                 }
             }
         }
@@ -616,8 +612,7 @@ public class Generate : NetworkBehaviour
     /// </summary>
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool f = false;
-        return f;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)

@@ -37,8 +37,7 @@ public class PassiveNeuron
     public string toString()
     {
         // Shows input and output only, since there are no weights.
-        string retstring = "I/W:= ( "+input+" ) out:= "+output;
-        return retstring;
+        return "I/W:= ( "+input+" ) out:= "+output;
     }
 
 

@@ -922,9 +922,7 @@ public class SideMenuManager : NetworkBehaviour
         // true.
         for (int i = 0; i < NetManager.connections.Count; i++)
         {
-            bool res = (i != id);
-
-            TargetEnd(NetManager.connections[i], res);
+            TargetEnd(NetManager.connections[i], i != id);
         }
     }
 
