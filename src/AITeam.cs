@@ -261,8 +261,8 @@ public class AITeam : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the first ready base, calling ReadyUp(10) on it, or -1 if none is ready or the list
-    /// is null.
+    /// Returns the first ready base, readying it again over the team's fReadyUpTime, or -1 if none
+    /// is ready or the list is null.
     /// </summary>
     int BaseAvailability()
     {
@@ -272,7 +272,7 @@ public class AITeam : MonoBehaviour
             {
                 if (TeamManager.Teams[iTeam].Bases[i].bReady)
                 {
-                    TeamManager.Teams[iTeam].Bases[i].ReadyUp(10);
+                    TeamManager.Teams[iTeam].Bases[i].ReadyUp(TeamManager.Teams[iTeam].fReadyUpTime);
                     return i;
                 }
             }

@@ -145,10 +145,9 @@ public class Blackhole : NetworkBehaviour
 		while (time > 0f && obj != null)
 		{
 			obj.GetComponentInParent<Rigidbody>().AddExplosionForce(force, pos, radius);
-			// Matches the server's 0.08 second tick, so each client applies force for the same
-			// length of time.
-			time -= 0.08f;
-			yield return new WaitForSeconds(0.08f);
+			// Steps by the server's tick, so each client applies force for the same length of time.
+			time -= fDelay;
+			yield return new WaitForSeconds(fDelay);
 		}
 	}
 }
