@@ -49,10 +49,6 @@ namespace UnityEngine
             return (T)Engine.Clone(original, position, rotation, parent);
         }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, null, null, parent); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, position, rotation, null);
-        }
     }
 
     public class GameObject : Object
