@@ -144,9 +144,9 @@ public class AITeam : MonoBehaviour
                     for (int z = 0; z < TeamManager.Teams[i].Turrets.Count; z++)
                     {
                         // The distance wraps at 360: 350 and 10 give 20.
-                        if(MaintainAngleBounds(fAngle, -TeamManager.Teams[i].Turrets[z].Angle) < fShortestDistance)
+                        if(AngleDistance(fAngle, -TeamManager.Teams[i].Turrets[z].Angle) < fShortestDistance)
                         {
-                            fShortestDistance = MaintainAngleBounds(fAngle, -TeamManager.Teams[i].Turrets[z].Angle);
+                            fShortestDistance = AngleDistance(fAngle, -TeamManager.Teams[i].Turrets[z].Angle);
                             iLocation[0] = i;
                             iLocation[1] = z;
                             iLocation[2] = Mathf.RoundToInt(fShortestDistance);
@@ -173,9 +173,9 @@ public class AITeam : MonoBehaviour
             {
                 for (int z = 0; z < TeamManager.Teams[i].Bases.Count; z++)
                 {
-                    if (MaintainAngleBounds(fAngle, -TeamManager.Teams[i].Bases[z].BaseAngle) < fShortestDistance)
+                    if (AngleDistance(fAngle, -TeamManager.Teams[i].Bases[z].BaseAngle) < fShortestDistance)
                     {
-                        fShortestDistance = MaintainAngleBounds(fAngle, -TeamManager.Teams[i].Bases[z].BaseAngle);
+                        fShortestDistance = AngleDistance(fAngle, -TeamManager.Teams[i].Bases[z].BaseAngle);
                         iLocation[0] = i;
                         iLocation[1] = z;
                         iLocation[2] = Mathf.RoundToInt(fShortestDistance);
@@ -198,9 +198,9 @@ public class AITeam : MonoBehaviour
         {
             if(!Generate.surfaceManager.surfaces[i].occupied)
             {
-                if(MaintainAngleBounds(fAngle, -Generate.surfaceManager.surfaces[i].rotation) < fShortestDistance)
+                if(AngleDistance(fAngle, -Generate.surfaceManager.surfaces[i].rotation) < fShortestDistance)
                 {
-                    fShortestDistance = MaintainAngleBounds(fAngle, -Generate.surfaceManager.surfaces[i].rotation);
+                    fShortestDistance = AngleDistance(fAngle, -Generate.surfaceManager.surfaces[i].rotation);
                     iLocation[0] = i;
                     iLocation[1] = Mathf.RoundToInt(fShortestDistance);
                 }
@@ -296,7 +296,7 @@ public class AITeam : MonoBehaviour
     /// Distance between a and -b around the circle, at most 180: (30, -50) gives 20, (350, -10)
     /// gives 20.
     /// </summary>
-    float MaintainAngleBounds(float a, float b = 0)
+    float AngleDistance(float a, float b = 0)
     {
         a += b;
         if (a < 0)
