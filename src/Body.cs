@@ -101,7 +101,7 @@ public class Body : MonoBehaviour {
 		this.lTrigger = triggers[0];
 		this.rTrigger = triggers[1];
 
-		float timeWithin = 0;
+		float timeOutside = 0;
 		
 		timer = 0;
 		while (timer < maxTime) {
@@ -162,7 +162,7 @@ public class Body : MonoBehaviour {
 			// A distance above 1.5 counts as time spent outside the target area; it is
 			// scaled by 10 below, so 2 seconds outside adds 20.
 			if (dist > 1.5f) {
-				timeWithin += 0.03f;
+				timeOutside += 0.03f;
 			}
 
 			yield return new WaitForSeconds(0.03f);
@@ -174,11 +174,11 @@ public class Body : MonoBehaviour {
 
 		// Lower fitness ranks better, since select sorts ascending. Scaled by 10, 2 seconds outside
 		// adds 20 here, penalising time away from the target.
-		timeWithin *= 10;
+		timeOutside *= 10;
 
 		//apply to final fitness
 		this.fitness = (Generate.GetDist(obj.transform.position, target.transform.position) * 4f) + (calculateAngleDistance(obj, target) * 10f) 
-					   + Mathf.Abs(rb.angularVelocity.z * 4f) + ((1 - (flightTime / maxTime)) * 20) + timeWithin;
+					   + Mathf.Abs(rb.angularVelocity.z * 4f) + ((1 - (flightTime / maxTime)) * 20) + timeOutside;
 
 		// Destroy the gameObject
 		Destroy(obj);
@@ -278,7 +278,7 @@ public class Body : MonoBehaviour {
 		float velMaxRange = 1f;
 		float disMaxRange = 0.05f;
 
-		float timeWithin = 0;
+		float timeOutside = 0;
 		
 		float timer = 0;
 		while (timer < maxTime) {
@@ -343,13 +343,13 @@ public class Body : MonoBehaviour {
 
 			float dist = Generate.GetDist(obj.transform.position, target.transform.position);
 			if (dist > 1.5f) {
-				timeWithin += 0.03f;
+				timeOutside += 0.03f;
 			}
 
 			yield return new WaitForSeconds(0.03f);
 		}
 
-		timeWithin *= 10;
+		timeOutside *= 10;
 
 		float bombDropAccuracy = 0f;
 		if (bTrigger.bReleased) {
@@ -361,7 +361,7 @@ public class Body : MonoBehaviour {
 		}
 
 		this.fitness = (Generate.GetDist(obj.transform.position, target.transform.position) * 4f) + (calculateAngleDistance(obj, target) * 10f) 
-					   + Mathf.Abs(rb.angularVelocity.z * 4f) + ((1 - (flightTime / maxTime)) * 20) + timeWithin + bombDropAccuracy;
+					   + Mathf.Abs(rb.angularVelocity.z * 4f) + ((1 - (flightTime / maxTime)) * 20) + timeOutside + bombDropAccuracy;
 
 		if (bTrigger.bReleased) {
 			// The bomb is destroyed only if one was released, because gBomb is used only after
