@@ -241,8 +241,8 @@ public class Generate : NetworkBehaviour
     {
         ParentSurfaces = new List<GameObject>();
         SurfaceGenerate surfaceGen;
-        //temp is the rotation of each surface
-        float temp = 0;
+        //the rotation of each surface
+        float rotation = 0;
         for (int i = 1; i <= iAmount; i++)
         {
             if (i == 1)
@@ -269,10 +269,10 @@ public class Generate : NetworkBehaviour
 
             NetworkServer.Spawn(ParentSurfaces[ParentSurfaces.Count - 1]);
 
-            surfaceManager.surfaces.Add(new Surface( ParentSurfaces[ParentSurfaces.Count - 1], surfaceGen, temp));
-            surfaceGen.fYrotation = temp;
+            surfaceManager.surfaces.Add(new Surface( ParentSurfaces[ParentSurfaces.Count - 1], surfaceGen, rotation));
+            surfaceGen.fYrotation = rotation;
             //divided by number of Instances
-            temp += 360/iAmount;
+            rotation += 360/iAmount;
 
         }
         
