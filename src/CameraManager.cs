@@ -231,7 +231,7 @@ public class CameraManager : MonoBehaviour {
 		float Angle = 0;
 		Quaternion orgRot = gHit.transform.rotation;
 		GameObject pullassist = Instantiate (gPullAssist, vTempHit, Quaternion.identity);
-		SpriteRenderer lr = pullassist.GetComponentInChildren (typeof(SpriteRenderer)) as SpriteRenderer;
+		SpriteRenderer srPullAssist = pullassist.GetComponentInChildren (typeof(SpriteRenderer)) as SpriteRenderer;
 		pullassist.transform.GetChild (0).transform.localScale = new Vector3(0,0,0);
 
 		float dragtemp = gHit.GetComponent<Rigidbody>().drag;
@@ -274,9 +274,9 @@ public class CameraManager : MonoBehaviour {
 				pullassist.transform.GetChild (0).transform.localPosition = new Vector3(0, pullassist.transform.GetChild (0).transform.localScale.y * 2 + 3, 0);
 
 				if(Force < fMinForce){
-					lr.color = new Color(1, 0.28f, 0.38f);
+					srPullAssist.color = new Color(1, 0.28f, 0.38f);
 				} else {
-					lr.color = new Color(1, 1, 1);
+					srPullAssist.color = new Color(1, 1, 1);
 				}
 			} else 
 #endif
@@ -311,9 +311,9 @@ public class CameraManager : MonoBehaviour {
 				pullassist.transform.GetChild (0).transform.localPosition = new Vector3(0, pullassist.transform.GetChild (0).transform.localScale.y * 2 + 3, 0);
 
 				if(Force < fMinForce){
-					lr.color = new Color(1, 0.28f, 0.38f);
+					srPullAssist.color = new Color(1, 0.28f, 0.38f);
 				} else {
-					lr.color = new Color(1, 1, 1);
+					srPullAssist.color = new Color(1, 1, 1);
 				}
 			}			
 			else if(Generate.GetDist(gHit.transform.position, vTempHit) < fMinForce){

@@ -303,9 +303,9 @@ public class Menu : MonoBehaviour
         {
             // Match names are stored as "<hasPassword>:<name>", so [0] is "True" or "False" and
             // [1] is the display name; a name with no colon would make [1] out of range.
-            string[] Passed = NetManager.foundMatches[i].name.Split(':');
+            string[] nameParts = NetManager.foundMatches[i].name.Split(':');
             GameObject button = Instantiate(lobbyLabel, lobbyList.transform.position, Quaternion.identity);
-            button.GetComponent<LobbyLabel>().Display(Passed[1], yPlacement, lobbyList.transform, this, i, Passed[0] == "True");
+            button.GetComponent<LobbyLabel>().Display(nameParts[1], yPlacement, lobbyList.transform, this, i, nameParts[0] == "True");
             // Each label sits 80 units below the previous, the first at -60.
             yPlacement -= 80;
         }
@@ -328,8 +328,8 @@ public class Menu : MonoBehaviour
             // Resets the field to its neutral grey; FailedToConnect turns it red on a rejected
             // password.
             textPassword.gameObject.GetComponent<Image>().color = new Color(0.906f, 0.906f, 0.906f);
-            string[] Passed = NetManager.foundMatches[id].name.Split(':');
-            textServerName.text = Passed[1];
+            string[] nameParts = NetManager.foundMatches[id].name.Split(':');
+            textServerName.text = nameParts[1];
             iMenu = 9;
             aAnimate.SetInteger("iMenu", 9);
         }
@@ -452,8 +452,8 @@ public class Menu : MonoBehaviour
         // exists, a new public lobby is hosted instead.
         for (int i = 0; i < NetManager.foundMatches.Count && !foundGame; i++)
         {
-            string[] Passed = NetManager.foundMatches[i].name.Split(':');
-            if (NetManager.foundMatches[i].currentSize < 2 && NetManager.foundMatches[i].isPrivate == false && Passed[0] == "False")
+            string[] nameParts = NetManager.foundMatches[i].name.Split(':');
+            if (NetManager.foundMatches[i].currentSize < 2 && NetManager.foundMatches[i].isPrivate == false && nameParts[0] == "False")
             {
                 netManager.JoinLobby("", i);
                 foundGame = true;
